@@ -1,0 +1,59 @@
+using com.shephertz.app42.paas.sdk.csharp;
+using com.shephertz.app42.paas.sdk.csharp.storage;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Call back info search user returns
+/// </summary>
+public class UnitySearchUser : App42CallBack
+{
+    public void OnSuccess(object response)
+    {
+        Storage storage = (Storage)response;
+
+        IList<Storage.JSONDocument> JsonDocList = storage.GetJsonDocList();
+
+        // checkSearch is set even when no player matches.
+        MngHome.mng.rank.checkSearch = true;
+        bool check = false;
+
+        // Walks up to 100 rank rows; rank.list needs at least 100.
+        for (int i = 0; i < 100; i++)
+        {
+            if (i < JsonDocList.Count)
+            {
+                MngHome.mng.rank.list[i].GetInfo(JsonUtility.FromJson<InfoUser>(JsonDocList[i].GetJsonDoc()));
+            }
+            else if (MngHome.mng.rank.list[i].gameObject.activeSelf)
+            {
+                MngHome.mng.rank.list[i].gameObject.SetActive(false);
+                if (!check)
+                {
+                    check = true;
+                    // Height comes from the first unused row: 5 matches give ResizeContent(6.5).
+                    MngHome.mng.rank.ResizeContent(i + 1.5f);
+                }
+            }
+            else
+            {
+                // An already hidden row means the rest are too, so loading ends and the loop
+                // stops.
+                if (!check)
+                {
+                    check = true;
+                    MngHome.mng.rank.ResizeContent(i + 1.5f);
+                }
+                MngHome.mng.home.loadingRank.SetActive(false);
+                break;
+            }
+        }
+    }
+
+    public void OnException(Exception e)
+    {
+        Debug.Log(e);
+    }
+}
