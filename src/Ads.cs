@@ -125,7 +125,7 @@ public class Ads : MonoBehaviour
         switch (result)
         {
             case ShowResult.Finished:
-                if (MngHome.mng.login.type == LOGIN.NOLOGIN)
+                if (MngHome.mng.login.type == TypeLogin.none)
                 {
                     // The reward amount comes from the gameplay UI, so MngPlay.mng must exist when
                     // this runs.
@@ -201,7 +201,7 @@ public class Ads : MonoBehaviour
         switch (result)
         {
             case ShowResult.Finished:
-                if (MngHome.mng.login.type == LOGIN.NOLOGIN)
+                if (MngHome.mng.login.type == TypeLogin.none)
                 {
                     PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + 20);
 

@@ -441,7 +441,7 @@ public class Character : MonoBehaviour
 
             // Offline reads the upgrade level from PlayerPrefs, online from the clan profile; both
             // index the item's count table.
-            if (MngHome.mng.login.type == LoginController.Type.Offline)
+            if (MngHome.mng.login.type == TypeLogin.none)
             {
                 ShieldBig(MngPlay.mng.logic.upgrade.item[1].count[PlayerPrefs.GetInt(MngPlay.mng.logic.upgrade.item[1].name, 0)]);
             }
@@ -473,7 +473,7 @@ public class Character : MonoBehaviour
 
     public void Bullet()
     {
-        if (MngHome.mng.login.type == LoginController.Type.Offline)
+        if (MngHome.mng.login.type == TypeLogin.none)
         {
             // Shot count comes from the bullet upgrade level; each shot aims from dirShoot[0]
             // toward a random dirShoot[1..11].
@@ -499,7 +499,7 @@ public class Character : MonoBehaviour
     /// </summary>
     public int BigCoin()
     {
-        if (MngHome.mng.login.type == LoginController.Type.Offline)
+        if (MngHome.mng.login.type == TypeLogin.none)
         {
             int big = (int)MngPlay.mng.logic.upgrade.item[3].count[PlayerPrefs.GetInt(MngPlay.mng.logic.upgrade.item[3].name, 0)];
             this.score += big;
@@ -519,7 +519,7 @@ public class Character : MonoBehaviour
     {
         this.magnet.collider.enabled = true;
         if (base.IsInvoking("UnMagnet")) base.CancelInvoke("UnMagnet");
-        if (MngHome.mng.login.type == LoginController.Type.Offline)
+        if (MngHome.mng.login.type == TypeLogin.none)
         {
             (this.magnet.collider as CircleCollider2D).radius = 4f + (MngPlay.mng.logic.upgrade.item[4].count[PlayerPrefs.GetInt(MngPlay.mng.logic.upgrade.item[4].name, 0)] - 3f) / 6f * 2.68f;
             // The same count is the magnet duration in seconds.
@@ -565,7 +565,7 @@ public class Character : MonoBehaviour
             base.CancelInvoke("UnAccelerated");
         }
 
-        if (MngHome.mng.login.type == LoginController.Type.Offline)
+        if (MngHome.mng.login.type == TypeLogin.none)
         { 
             base.Invoke("UnAccelerated", MngPlay.mng.logic.upgrade.item[2].count[PlayerPrefs.GetInt(MngPlay.mng.logic.upgrade.item[2].name, 0)]);
         }

@@ -102,7 +102,7 @@ public class MngUI : MonoBehaviour
             // The booster index is 1-based and the sprite and upgrade arrays are 0-based, hence
             // index - 1.
             boosters[i].img.sprite = spBooster[index - 1];
-            if (MngHome.mng.login.type == TypeLogin.normal)
+            if (MngHome.mng.login.type == TypeLogin.none)
             {
                 // The upgrade level is clamped to 0-3 so it always falls inside a four-entry price
                 // table.
@@ -205,7 +205,7 @@ public class MngUI : MonoBehaviour
         // call paid and the panel text reads that value.
         dertXpContinue = xp;
         dertCoinContinue = c;
-        if (MngHome.mng.login.type != TypeLogin.normal)
+        if (MngHome.mng.login.type != TypeLogin.none)
         {
             // Score is scaled so collecting countCoinTmp coins gives 37.5 xp. Example: 40 of 80
             // gives 18.75, which rounds to 19.
@@ -235,7 +235,7 @@ public class MngUI : MonoBehaviour
         int xp = character.score - dertXpContinue - dertBigCoin;
         dertXpContinue = xp;
         dertCoinContinue = c;
-        if (MngHome.mng.login.type != TypeLogin.normal)
+        if (MngHome.mng.login.type != TypeLogin.none)
         {
             int a = Mathf.RoundToInt((((float)xp) / (float)MngPlay.mng.level.info.coin.Length) * 37.5f); //score xp
             // The level-clear bonus is paid only the first time the newest unlocked level is
@@ -411,15 +411,15 @@ public class MngUI : MonoBehaviour
             // is share. Rating is offered only while the rate dialog is unrated, and sharing only
             // to players who are not on a normal login. Normal users who have already rated always
             // get the ad.
-            if (PaperPlaneTools.RateBox.Instance.Statistics.DialogIsRated == false && MngHome.mng.login.type != TypeLogin.normal)
+            if (PaperPlaneTools.RateBox.Instance.Statistics.DialogIsRated == false && MngHome.mng.login.type != TypeLogin.none)
             {
                 a = Random.Range(0, 300);
             }
-            else if (PaperPlaneTools.RateBox.Instance.Statistics.DialogIsRated == false && MngHome.mng.login.type == TypeLogin.normal)
+            else if (PaperPlaneTools.RateBox.Instance.Statistics.DialogIsRated == false && MngHome.mng.login.type == TypeLogin.none)
             {
                 a = Random.Range(0, 200);
             }
-            else if (PaperPlaneTools.RateBox.Instance.Statistics.DialogIsRated == true && MngHome.mng.login.type != TypeLogin.normal)
+            else if (PaperPlaneTools.RateBox.Instance.Statistics.DialogIsRated == true && MngHome.mng.login.type != TypeLogin.none)
             {
                 a = Random.Range(100, 300);
             }
@@ -497,15 +497,15 @@ public class MngUI : MonoBehaviour
         MngHome.mng.sound.PlaySoundOneShot(8);
         MngHome.mng.ads.ShowVideo();
         int a;
-        if (PaperPlaneTools.RateBox.Instance.Statistics.DialogIsRated == false && MngHome.mng.login.type != TypeLogin.normal)
+        if (PaperPlaneTools.RateBox.Instance.Statistics.DialogIsRated == false && MngHome.mng.login.type != TypeLogin.none)
         {
             a = Random.Range(0, 300);
         }
-        else if (PaperPlaneTools.RateBox.Instance.Statistics.DialogIsRated == false && MngHome.mng.login.type == TypeLogin.normal)
+        else if (PaperPlaneTools.RateBox.Instance.Statistics.DialogIsRated == false && MngHome.mng.login.type == TypeLogin.none)
         {
             a = Random.Range(0, 200);
         }
-        else if (PaperPlaneTools.RateBox.Instance.Statistics.DialogIsRated == true && MngHome.mng.login.type != TypeLogin.normal)
+        else if (PaperPlaneTools.RateBox.Instance.Statistics.DialogIsRated == true && MngHome.mng.login.type != TypeLogin.none)
         {
             a = Random.Range(100, 300);
         }
@@ -789,7 +789,7 @@ public class MngUI : MonoBehaviour
         MngHome.mng.sound.PlaySoundOneShot(0);
         MngPlay.mng.logic.upgrade.gameObject.SetActive(true);
         MngPlay.mng.logic.upgrade.anim.Play("Upgrade");
-        if (MngHome.mng.login.type == TypeLogin.normal)
+        if (MngHome.mng.login.type == TypeLogin.none)
         {
             MngPlay.mng.logic.upgrade.coin.text = NumberToString.ToString(PlayerPrefs.GetInt("Coin"));
         }

@@ -11,7 +11,7 @@ public class SelectCharacter : MonoBehaviour{
 	void OnEnable(){
 		// The owned list is a space-separated list of character indexes. Offline it defaults to
 		// "0", so character 0 is always owned there.
-		if(MngHome.mng.login.type!=LoginType.None){
+		if(MngHome.mng.login.type!=TypeLogin.none){
 			tmp=MngHome.mng.clan.infoUser.character.Trim().Split(' ');
 		}
 		else{

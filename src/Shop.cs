@@ -26,7 +26,7 @@ public class Shop : MonoBehaviour
 			buy.color = new Color( 1, 1, 1 ,0.45f);
 			buy.raycastTarget=false;
 		}
-		else if(MngHome.mng.login.type!=LoginType.None){
+		else if(MngHome.mng.login.type!=TypeLogin.none){
 			if(MngHome.mng.clan.infoUser.coin>=priceCharacter[spin.index]){
 				buy.color = new Color( 1, 1, 1,1 );
 				buy.raycastTarget=true;
@@ -48,7 +48,7 @@ public class Shop : MonoBehaviour
 		}
 	}
 	void OnEnable(){
-	  	if(MngHome.mng.login.type==LoginType.None)
+	  	if(MngHome.mng.login.type==TypeLogin.none)
 	  		coin.text=NumberToString.ToString(PlayerPrefs.GetInt("Coin"));
 	  	else
 	  		coin.text=NumberToString.ToString(MngHome.mng.clan.infoUser.coin);
@@ -71,7 +71,7 @@ public class Shop : MonoBehaviour
 				buy.color = new Color( 1, 1, 1 ,0.45f);
 				buy.raycastTarget=false;
 			}
-			else if(MngHome.mng.login.type!=LoginType.None){
+			else if(MngHome.mng.login.type!=TypeLogin.none){
 				if(MngHome.mng.clan.infoUser.coin>=priceCharacter[spin.index]){
 					buy.color = new Color( 1, 1, 1 ,1);
 					buy.raycastTarget=true;
@@ -113,7 +113,7 @@ public class Shop : MonoBehaviour
 			buy.color = new Color( 1, 1, 1 ,0.45f);
 			buy.raycastTarget=false;
 		}
-		else if(MngHome.mng.login.type!=LoginType.None){
+		else if(MngHome.mng.login.type!=TypeLogin.none){
 			// A skill can be bought only when its base character is owned and the coins cover the
 			// skill price.
 			if(selectCharacter.character[spin.index].gameObject.activeSelf && MngHome.mng.clan.infoUser.coin>=priceSkill[spin.index]){
@@ -146,7 +146,7 @@ public class Shop : MonoBehaviour
 			buy.color = new Color( 1, 1, 1 ,0.45f);
 			buy.raycastTarget=false;
 		}
-		else if(MngHome.mng.login.type!=LoginType.None){
+		else if(MngHome.mng.login.type!=TypeLogin.none){
 			if(MngHome.mng.clan.infoUser.coin>=priceCharacter[spin.index]){
 				buy.color = new Color( 1, 1, 1 );
 				buy.raycastTarget=true;
@@ -172,7 +172,7 @@ public class Shop : MonoBehaviour
 	/// check, so buying relies on the button being enabled only when affordable.
 	/// </summary>
 	public void Buy(){
-		if(MngHome.mng.login.type!=LoginType.None){
+		if(MngHome.mng.login.type!=TypeLogin.none){
 			if(!isSkill){
 				MngHome.mng.clan.infoUser.coin-=priceCharacter[index];
 				// Appending " "+index keeps the space-separated format that SelectCharacter splits

@@ -32,7 +32,7 @@ public class Upgrade : MonoBehaviour {
             type.text = item[index].type + ":";
             // Local progress keeps each level in PlayerPrefs under the item's name; signed-in
             // players use infoUser.itemLevel, indexed by page.
-            if (MngHome.mng.login.type == LOGIN.NOLOGIN)
+            if (MngHome.mng.login.type == TypeLogin.none)
             {
                 // Below 4 the next price and value are shown; at level 2 that is price[2] and
                 // count[3].
@@ -147,7 +147,7 @@ public class Upgrade : MonoBehaviour {
     /// </summary>
     public void Up()
     {
-        if (MngHome.mng.login.type == LOGIN.NOLOGIN)
+        if (MngHome.mng.login.type == TypeLogin.none)
         {
             // A missing "Coin" key reads as 0.
             if (PlayerPrefs.GetInt("Coin") >= item[index].price[PlayerPrefs.GetInt(item[index].name, 0)])
@@ -272,7 +272,7 @@ public class Upgrade : MonoBehaviour {
     public void Exit()
     {
         MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
-        if (MngHome.mng.login.type != LOGIN.NOLOGIN)
+        if (MngHome.mng.login.type != TypeLogin.none)
         {
             MngHome.mng.clan.UpdateDataUser(MngHome.mng.clan.infoUser);
         }
