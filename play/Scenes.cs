@@ -192,8 +192,180 @@ public static class Scenes
         Fill();
     }
 
+    static GameObject Sprite(string name, Transform parent, bool active, string tag = null, int layer = 0)
+    {
+        GameObject g = Obj(name, parent, active, tag);
+        g.AddComponent<SpriteRenderer>().sprite = Art(name);
+        g.layer = layer;
+        return g;
+    }
+
+    static GameObject Pickup(string name, string tag, float radius = 0.3f)
+    {
+        GameObject g = Sprite(name, null, false, tag);
+        g.AddComponent<CircleCollider2D>().radius = radius;
+        return g;
+    }
+
+    // A barrier of parts: each part a sprite with a box tagged "Barrier"; the root's renderer is what the camera sees.
+    static T Barrier<T>(int kind, int parts, out GameObject[] part) where T : Component
+    {
+        GameObject root = Sprite("Barrier" + kind, null, false, "Barrier", 9);
+        if (parts == 0) root.AddComponent<BoxCollider2D>();
+        part = Enumerable.Range(0, parts).Select(i =>
+        {
+            GameObject p = Sprite("Part" + i, root.transform, true, "Barrier", 9);
+            p.transform.localPosition = new Vector3(parts == 1 ? 0 : (i - (parts - 1) / 2f) * 1.2f, 0, 0);
+            p.transform.localScale = new Vector3(1f, 0.3f, 1);
+            p.AddComponent<BoxCollider2D>();
+            return p;
+        }).ToArray();
+        root.AddComponent<BarrierColor>().spr = root.GetComponentsInChildrenAll<SpriteRenderer>();
+        return typeof(T) == typeof(BarrierColor) ? (T)(Component)root.GetComponent<BarrierColor>() : root.AddComponent<T>();
+    }
+
+    static T[] GetComponentsInChildrenAll<T>(this GameObject g) =>
+        g.GetComponents<T>().Concat(Enumerable.Range(0, g.transform.childCount).SelectMany(i => g.transform.GetChild(i).gameObject.GetComponentsInChildrenAll<T>())).ToArray();
+
+    static BarrierColor[] Barriers()
+    {
+        var kinds = new List<BarrierColor>();
+        kinds.Add(Barrier<BarrierColor>(0, 0, out _).GetComponent<BarrierColor>());
+        Enemy1 e1 = Barrier<Enemy1>(1, 0, out _);
+        e1.isOutCamera = e1.gameObject.AddComponent<IsOutCamera>();
+        kinds.Add(Barrier<Enemy2>(2, 0, out _).GetComponent<BarrierColor>());
+        Enemy3 e3 = Barrier<Enemy3>(3, 2, out GameObject[] p3);
+        e3.isOutCamera = e3.gameObject.AddComponent<IsOutCamera>();
+        (e3.enableActice = e3.gameObject.AddComponent<OnEnableActice>()).barrier = p3;
+        kinds.Insert(1, e1.GetComponent<BarrierColor>());
+        kinds.Add(e3.GetComponent<BarrierColor>());
+        kinds.Add(Barrier<Enemy4>(4, 1, out _).GetComponent<BarrierColor>());
+        Enemy5 e5 = Barrier<Enemy5>(5, 0, out _);
+        e5.spr = e5.GetComponent<SpriteRenderer>();
+        kinds.Add(e5.GetComponent<BarrierColor>());
+        Enemy6 e6 = Barrier<Enemy6>(6, 2, out _);
+        e6.isOutCamera = e6.gameObject.AddComponent<IsOutCamera>();
+        kinds.Add(e6.GetComponent<BarrierColor>());
+        Enemy7 e7 = Barrier<Enemy7>(7, 2, out GameObject[] p7);
+        (e7.enableActice = e7.gameObject.AddComponent<OnEnableActice>()).barrier = p7;
+        e7.obj = p7;
+        kinds.Add(e7.GetComponent<BarrierColor>());
+        Enemy8 e8 = Barrier<Enemy8>(8, 2, out GameObject[] p8);
+        (e8.enableActice = e8.gameObject.AddComponent<OnEnableActice>()).barrier = p8;
+        e8.obj = p8;
+        kinds.Add(e8.GetComponent<BarrierColor>());
+        Enemy9 e9 = Barrier<Enemy9>(9, 2, out GameObject[] p9);
+        e9.isOutCamera = e9.gameObject.AddComponent<IsOutCamera>();
+        (e9.enableActice = e9.gameObject.AddComponent<OnEnableActice>()).barrier = p9;
+        kinds.Add(e9.GetComponent<BarrierColor>());
+        return kinds.ToArray();
+    }
+
     static void Gameplay()
     {
+        Physics2D.IgnoreLayerCollision(11, 9);
+        Physics2D.IgnoreLayerCollision(10, 8);
+        Physics2D.IgnoreLayerCollision(10, 11);
+        MngPlay play = Make<MngPlay>("MngPlay");
+        GameObject managers = play.gameObject;
+        play.logic = managers.AddComponent<MngLogic>();
+        play.level = managers.AddComponent<MngLevel>();
+        play.pool = managers.AddComponent<MngPool>();
+        play.effect = managers.AddComponent<MngEffect>();
+        play.effect.listEffectCollisionBarier = new GameObject[0];
+        play.logic.rankValue = new[] { 100, 200, 400, 800 };
+        play.logic.xpCross = new[] { 20, 30, 40, 50, 60, 70, 80, 90 };
+        play.logic.rankLevelValue = new[] { 0.4f, 0.7f, 0.9f, 1f };
+        play.logic.rankLevelString = new[] { "Good", "Great", "Excellent", "Perfect" };
+        play.logic.rankLevelBool = new[] { false, false, true, true };
+        play.level.isTiltLevelData = Enumerable.Range(0, 20).Select(i => i == 0).ToArray();
+        play.level.isTiltPartData = Enumerable.Range(0, 18).Select(i => i == 0).ToArray();
+        UpgradePanel(null, false);
+
+        // The camera, which Follow moves, carries the character, the walls, the spawn line and the magnet.
+        GameObject cam = Obj("Main Camera", null, true, "MainCamera");
+        cam.AddComponent<Camera>();
+        cam.transform.position = new Vector3(0, 0, -10);
+        Follow follow = play.follow = cam.AddComponent<Follow>();
+        follow.borderL = Sprite("WallLeft", cam.transform, true).transform;
+        follow.borderR = Sprite("WallRight", cam.transform, true).transform;
+        follow.borderL.localPosition = new Vector3(-2.5f, 0, 10);
+        follow.borderR.localPosition = new Vector3(2.5f, 0, 10);
+        follow.limitBottom = Obj("LimitBottom", cam.transform).transform;
+        play.level.posCheckZen = Obj("SpawnLine", cam.transform).transform;
+        play.level.victoryPos = Sprite("Finish", null, false).transform;
+
+        GameObject body = Sprite("Character", cam.transform, true, "Player", 8);
+        body.transform.localPosition = new Vector3(0, -2.5f, 10);
+        body.transform.localScale = new Vector3(0.6f, 0.6f, 1);
+        body.AddComponent<CircleCollider2D>().radius = 0.5f;
+        Character ch = body.AddComponent<Character>();
+        ch.rb = body.AddComponent<Rigidbody2D>();
+        ch.spr = body.GetComponent<SpriteRenderer>();
+        body.AddComponent<CheckVictory>();
+        follow.target = body.transform;
+        ch.spNormal = Arts("character", 15);
+        ch.sprSkill = Arts("skill", 15);
+        ch.effectDie = Make<ParticleSystem>("EffectDie", null, false);
+        ch.dirShoot = Enumerable.Range(0, 12).Select(i => Obj("DirShoot" + i, body.transform).transform).ToArray();
+        for (int i = 1; i < 12; i++)
+        {
+            float a = (30 + (i - 1) * 12) * Mathf.Deg2Rad;
+            ch.dirShoot[i].localPosition = new Vector3((float)Math.Cos(a), (float)Math.Sin(a), 0);
+        }
+        ch.effectSum = Obj("EffectSum").transform;
+        ch.shieldEffect = Make<Animation>("ShieldEffect", ch.effectSum, false);
+        ch.magnetEffect = Obj("MagnetEffect", ch.effectSum, false);
+        Magnet magnet = ch.magnet = Make<Magnet>("Magnet", cam.transform);
+        magnet.transform.localPosition = new Vector3(0, -2.5f, 10);
+        magnet.gameObject.AddComponent<Rigidbody2D>();
+        (magnet.collider = magnet.gameObject.AddComponent<CircleCollider2D>()).enabled = false;
+        magnet.shield = Pickup("ShieldObj", "Shield").transform;
+
+        // The pool's templates.
+        MngPool pool = play.pool;
+        pool.coin = Pickup("Coin", "Color", 0.25f);
+        pool.item = new[]
+        {
+            Pickup("Shield", "Shield"), Pickup("Accelerated", "Accelerated"), Pickup("BigCoin", "BigCoin"),
+            Pickup("Bullet", "Bullet"), Pickup("Magnet", "Magnet"), Pickup("ShieldBig", "ShieldBig"),
+        };
+        foreach (GameObject colour in pool.item.Take(2)) colour.AddComponent<BarrierColor>().spr = colour.GetComponents<SpriteRenderer>();
+        GameObject shot = Pickup("Shot", "Shot", 0.15f);
+        shot.layer = 10;
+        shot.AddComponent<Rigidbody2D>();
+        pool.bulletPrefab = shot.AddComponent<Bullet>();
+        pool.destination = Make<DestinationObj>("Destination", null, false);
+        pool.destination.text = pool.destination.gameObject.AddComponent<TextMesh>();
+        GameObject marker = Obj("Marker", pool.destination.transform, true, "Destination");
+        marker.AddComponent<BoxCollider2D>().size = new Vector2(6, 0.2f);
+        pool.coinEffect = Make<ParticleSystem>("CoinEffect", null, false);
+        pool.bigCoinEffect = Make<ParticleSystem>("BigCoinEffect", null, false);
+        pool.enemyDieEffect = Make<ParticleSystem>("EnemyDieEffect", null, false);
+        pool.barrier = Barriers();
+
+        // The screen, with the clips whose ends call back into MngUI.
+        MngUI ui = play.ui = Make<MngUI>("UI");
+        ui.animUI = ui.gameObject.AddComponent<Animator>();
+        ui.animUI.SetClip("Ready", 1.5f, "Begin", "Play");
+        ui.animUI.SetClip("GameOver", 1f, "EndAnimGameOver");
+        ui.animUI.SetClip("Victory", 1f, "EndAnimGameVictory");
+        ui.animScore = Make<Animator>("AnimScore", ui.transform);
+        ui.animScore.SetClip("Score", 0.5f, null, "New State");
+        ui.animRank = Make<Animator>("AnimRank", ui.transform, false);
+        ui.colorBackGround = new[] { new Color(0.1f, 0.1f, 0.2f), new Color(0.2f, 0.1f, 0.1f), new Color(0.1f, 0.2f, 0.1f), new Color(0.15f, 0.15f, 0.15f) };
+        ui.colorItem = new[] { new Color(0.3f, 0.8f, 1f), new Color(1f, 0.5f, 0.3f), new Color(0.4f, 1f, 0.4f), new Color(1f, 1f, 0.4f) };
+        ui.gradient = ui.colorItem.Select(c => new Gradient()).ToArray();
+        ui.lightRay2D = Many<LightRays2D>("LightRays", ui.transform, 2);
+        ui.tail = Many<TrailRenderer>("Tail", body.transform, 2);
+        ui.spBooster = Arts("booster", 5);
+        Transform boosterPanel = Obj("BoosterPanel", ui.transform).transform, boosterButtons = Obj("BoosterButtons", ui.transform).transform;
+        ui.boosters = Many<Booster>("Booster", boosterPanel, 3);
+        foreach (Booster b in ui.boosters) b.button = Make<Image>("Use" + b.name, boosterButtons, false);
+        ui.rewardObjVictory = Enumerable.Range(0, 3).Select(i => Obj("RewardVictory" + i, ui.transform, false)).ToArray();
+        ui.rewardObjGameOver = Enumerable.Range(0, 3).Select(i => Obj("RewardGameOver" + i, ui.transform, false)).ToArray();
+        ui.bgColor = Arts("background", 5);
+        ui.bgImage = Many<Image>("Background", ui.transform, 2);
         Fill();
     }
 }

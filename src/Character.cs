@@ -163,7 +163,7 @@ public class Character : MonoBehaviour
         }
 
         MngLevel.isTutorial = false;
-        SceneManager.LoadScene("GamePlay");
+        SceneManager.LoadScene("Gameplay");
     }
 
     public void TapDown()

@@ -2,12 +2,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Shows the loading screen while a scene loads.
+/// Loads a scene for the buttons of either scene; it lives on the managers' object, kept across scenes.
 /// </summary>
 public class Loading : MonoBehaviour
 {
     public static Loading loading;
-    public GameObject screen;
 
     private void Awake()
     {
@@ -19,12 +18,6 @@ public class Loading : MonoBehaviour
 
     public void LoadScene(string sceneName)
     {
-        screen.SetActive(true);
         SceneManager.LoadScene(sceneName);
-    }
-
-    private void OnEnable()
-    {
-        screen.SetActive(false);
     }
 }

@@ -48,6 +48,7 @@ public class MngHome : MonoBehaviour
         {
             yield return null;
         }
+        home.Mode();
         home.SelectMode(mode);
     }
 }
