@@ -227,38 +227,38 @@ public static class Scenes
     static T[] GetComponentsInChildrenAll<T>(this GameObject g) =>
         g.GetComponents<T>().Concat(Enumerable.Range(0, g.transform.childCount).SelectMany(i => g.transform.GetChild(i).gameObject.GetComponentsInChildrenAll<T>())).ToArray();
 
+    // The barrier kinds the level files name, 0 to 9: a block, then Enemy1..Enemy9.
     static BarrierColor[] Barriers()
     {
-        var kinds = new List<BarrierColor>();
-        kinds.Add(Barrier<BarrierColor>(0, 0, out _).GetComponent<BarrierColor>());
-        Enemy1 e1 = Barrier<Enemy1>(1, 0, out _);
+        GameObject[] p;
+        var kinds = new List<Component> { Barrier<BarrierColor>(0, 0, out p) };
+        Enemy1 e1 = Barrier<Enemy1>(1, 0, out p);
         e1.isOutCamera = e1.gameObject.AddComponent<IsOutCamera>();
-        kinds.Add(Barrier<Enemy2>(2, 0, out _).GetComponent<BarrierColor>());
-        Enemy3 e3 = Barrier<Enemy3>(3, 2, out GameObject[] p3);
+        kinds.Add(e1);
+        kinds.Add(Barrier<Enemy2>(2, 0, out p));
+        Enemy3 e3 = Barrier<Enemy3>(3, 2, out p);
         e3.isOutCamera = e3.gameObject.AddComponent<IsOutCamera>();
-        (e3.enableActice = e3.gameObject.AddComponent<OnEnableActice>()).barrier = p3;
-        kinds.Insert(1, e1.GetComponent<BarrierColor>());
-        kinds.Add(e3.GetComponent<BarrierColor>());
-        kinds.Add(Barrier<Enemy4>(4, 1, out _).GetComponent<BarrierColor>());
-        Enemy5 e5 = Barrier<Enemy5>(5, 0, out _);
+        (e3.enableActice = e3.gameObject.AddComponent<OnEnableActice>()).barrier = p;
+        kinds.Add(e3);
+        kinds.Add(Barrier<Enemy4>(4, 1, out p));
+        Enemy5 e5 = Barrier<Enemy5>(5, 0, out p);
         e5.spr = e5.GetComponent<SpriteRenderer>();
-        kinds.Add(e5.GetComponent<BarrierColor>());
-        Enemy6 e6 = Barrier<Enemy6>(6, 2, out _);
+        kinds.Add(e5);
+        Enemy6 e6 = Barrier<Enemy6>(6, 2, out p);
         e6.isOutCamera = e6.gameObject.AddComponent<IsOutCamera>();
-        kinds.Add(e6.GetComponent<BarrierColor>());
-        Enemy7 e7 = Barrier<Enemy7>(7, 2, out GameObject[] p7);
-        (e7.enableActice = e7.gameObject.AddComponent<OnEnableActice>()).barrier = p7;
-        e7.obj = p7;
-        kinds.Add(e7.GetComponent<BarrierColor>());
-        Enemy8 e8 = Barrier<Enemy8>(8, 2, out GameObject[] p8);
-        (e8.enableActice = e8.gameObject.AddComponent<OnEnableActice>()).barrier = p8;
-        e8.obj = p8;
-        kinds.Add(e8.GetComponent<BarrierColor>());
-        Enemy9 e9 = Barrier<Enemy9>(9, 2, out GameObject[] p9);
+        Sprite("Face", e6.transform, true).AddComponent<ItemSpin1>();
+        kinds.Add(e6);
+        Enemy7 e7 = Barrier<Enemy7>(7, 2, out p);
+        (e7.enableActice = e7.gameObject.AddComponent<OnEnableActice>()).barrier = e7.obj = p;
+        kinds.Add(e7);
+        Enemy8 e8 = Barrier<Enemy8>(8, 2, out p);
+        (e8.enableActice = e8.gameObject.AddComponent<OnEnableActice>()).barrier = e8.obj = p;
+        kinds.Add(e8);
+        Enemy9 e9 = Barrier<Enemy9>(9, 2, out p);
         e9.isOutCamera = e9.gameObject.AddComponent<IsOutCamera>();
-        (e9.enableActice = e9.gameObject.AddComponent<OnEnableActice>()).barrier = p9;
-        kinds.Add(e9.GetComponent<BarrierColor>());
-        return kinds.ToArray();
+        (e9.enableActice = e9.gameObject.AddComponent<OnEnableActice>()).barrier = p;
+        kinds.Add(e9);
+        return kinds.Select(k => k.GetComponent<BarrierColor>()).ToArray();
     }
 
     static void Gameplay()
@@ -287,8 +287,8 @@ public static class Scenes
         cam.AddComponent<Camera>();
         cam.transform.position = new Vector3(0, 0, -10);
         Follow follow = play.follow = cam.AddComponent<Follow>();
-        follow.borderL = Sprite("WallLeft", cam.transform, true).transform;
-        follow.borderR = Sprite("WallRight", cam.transform, true).transform;
+        follow.borderL = Obj("BorderLeft", cam.transform).transform;
+        follow.borderR = Obj("BorderRight", cam.transform).transform;
         follow.borderL.localPosition = new Vector3(-2.5f, 0, 10);
         follow.borderR.localPosition = new Vector3(2.5f, 0, 10);
         follow.limitBottom = Obj("LimitBottom", cam.transform).transform;
@@ -339,6 +339,10 @@ public static class Scenes
         pool.destination.text = pool.destination.gameObject.AddComponent<TextMesh>();
         GameObject marker = Obj("Marker", pool.destination.transform, true, "Destination");
         marker.AddComponent<BoxCollider2D>().size = new Vector2(6, 0.2f);
+        marker.AddComponent<PlayAnimDestination>().anim = marker.AddComponent<Animation>();
+        marker.GetComponent<Animation>().enabled = false;
+        SortingLayer order = pool.coin.AddComponent<SortingLayer>();
+        order.sortingLayerName = "Item";
         pool.coinEffect = Make<ParticleSystem>("CoinEffect", null, false);
         pool.bigCoinEffect = Make<ParticleSystem>("BigCoinEffect", null, false);
         pool.enemyDieEffect = Make<ParticleSystem>("EnemyDieEffect", null, false);
@@ -364,6 +368,16 @@ public static class Scenes
         foreach (Booster b in ui.boosters) b.button = Make<Image>("Use" + b.name, boosterButtons, false);
         ui.rewardObjVictory = Enumerable.Range(0, 3).Select(i => Obj("RewardVictory" + i, ui.transform, false)).ToArray();
         ui.rewardObjGameOver = Enumerable.Range(0, 3).Select(i => Obj("RewardGameOver" + i, ui.transform, false)).ToArray();
+        // The two wall sprites climb with the camera: one off screen moves up to the spawn line.
+        ui.vertical1 = Sprite("WallLeft", null, true).GetComponent<SpriteRenderer>();
+        ui.vertical2 = Sprite("WallRight", null, true).GetComponent<SpriteRenderer>();
+        foreach (SpriteRenderer wall in new[] { ui.vertical1, ui.vertical2 })
+        {
+            wall.transform.localScale = new Vector3(0.3f, 30, 1);
+            wall.gameObject.AddComponent<CheckActice>().posZen = play.level.posCheckZen;
+        }
+        ui.vertical1.transform.position = new Vector3(-2.65f, 0, 0);
+        ui.vertical2.transform.position = new Vector3(2.65f, 0, 0);
         ui.bgColor = Arts("background", 5);
         ui.bgImage = Many<Image>("Background", ui.transform, 2);
         Fill();

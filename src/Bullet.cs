@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Bullet : MonoBehaviour
 {
-    public float speed = 15f;
+    public float speed = 10f;
     private Vector2 direction;
 
     public void Shoot(Vector2 direction)
@@ -16,7 +16,7 @@ public class Bullet : MonoBehaviour
         gameObject.SetActive(true);
     }
 
-    private void Update()
+    private void FixedUpdate()
     {
         transform.position = transform.position + (Vector3)(direction * speed * Time.deltaTime);
     }

@@ -163,6 +163,7 @@ public class Character : MonoBehaviour
         }
 
         MngLevel.isTutorial = false;
+        PlayerPrefs.SetInt("Tutorial", 1);
         SceneManager.LoadScene("Gameplay");
     }
 

@@ -70,6 +70,8 @@ public class MngUI : MonoBehaviour
 
     private void Awake()
     {
+        // The first run of a new install is the tutorial, until its last swipe is done.
+        MngLevel.isTutorial = PlayerPrefs.GetInt("Tutorial", 0) == 0;
         indexColor = Random.Range(0, colorBackGround.Length);
 
         if (!MngLevel.isTutorial)
@@ -209,7 +211,7 @@ public class MngUI : MonoBehaviour
         {
             // Score is scaled so collecting countCoinTmp coins gives 37.5 xp. Example: 40 of 80
             // gives 18.75, which rounds to 19.
-            MngHome.mng.clan.infoUser.xp += Mathf.RoundToInt((((float)xp) / (float)MngPlay.mng.level.countCoinTmp) * 37.5f); //score xp
+            MngHome.mng.clan.infoUser.xp += Mathf.RoundToInt((((float)xp) / (float)MngPlay.mng.level.countCoinTmp) * 37.5f) + xpInfinite; //score xp
             MngHome.mng.clan.infoUser.coin += c;
             Vector2 a = MathRank(MngHome.mng.clan.infoUser.xp, MngHome.mng.clan.infoUser.typeRank, MngHome.mng.clan.infoUser.stepRank, true);
             MngHome.mng.clan.infoUser.typeRank = (int)a.x;
@@ -218,7 +220,7 @@ public class MngUI : MonoBehaviour
         }
         else
         {
-            PlayerPrefs.SetInt("Xp", PlayerPrefs.GetInt("Xp") + Mathf.RoundToInt((((float)xp) / (float)MngPlay.mng.level.countCoinTmp) * 37.5f)); //score xp
+            PlayerPrefs.SetInt("Xp", PlayerPrefs.GetInt("Xp") + Mathf.RoundToInt((((float)xp) / (float)MngPlay.mng.level.countCoinTmp) * 37.5f) + xpInfinite); //score xp
             PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + c);
 
             // Rank is read after Xp is written, so it is computed from the new total.

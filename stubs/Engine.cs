@@ -304,12 +304,15 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             RunStarts();
             fixedLeft += Time.deltaTime;
+            float frameStep = Time.deltaTime;
+            Time.deltaTime = 0.02f * Time.timeScale;
             while (fixedLeft >= 0.02f - 1e-6f)
             {
                 fixedLeft -= 0.02f;
                 foreach (MonoBehaviour b in Live()) Send(b, "FixedUpdate");
                 Triggers();
             }
+            Time.deltaTime = frameStep;
             foreach (MonoBehaviour b in Live()) Send(b, "Update");
             foreach (Pending p in invokes.Where(i => i.at <= Time.time + 1e-5f).ToArray())
             {

@@ -15,7 +15,8 @@ public class Game
 {
     static Dictionary<FieldInfo, object> initial;
 
-    public Game(string fbUser = null, string twitterUser = null)
+    /// <summary>A new install; its first run is the tutorial only where tutorial is set.</summary>
+    public Game(string fbUser = null, string twitterUser = null, bool tutorial = false)
     {
         initial ??= Statics().ToDictionary(f => f, f => f.GetValue(null));
         foreach (var pair in initial) pair.Key.SetValue(null, pair.Value);
@@ -23,6 +24,7 @@ public class Game
         User(fbUser, twitterUser);
         UnityEngine.Random.InitState(7);
         Program.Start();
+        if (!tutorial) PlayerPrefs.SetInt("Tutorial", 1);
     }
 
     static IEnumerable<FieldInfo> Statics() =>
@@ -59,4 +61,11 @@ public class Game
     public object Get(string path) => Program.Resolve(path);
     public string Text(string path) => (string)Get(path);
     public int Prefs(string key) => PlayerPrefs.GetInt(key);
+
+    /// <summary>Starts a run from the Home screen: a mode button, then level 1 or the endless button.</summary>
+    public Game Run(int mode)
+    {
+        Do("press Home.SelectMode " + mode).Wait(1).Do(mode < 2 ? "press ElementLevel#1.Play" : "press Home.Endless").Wait(0.1f);
+        return Do("press MngUI.Ready");
+    }
 }
