@@ -86,6 +86,8 @@ public static class Scenes
     static Upgrade UpgradePanel(Transform parent, bool active)
     {
         Upgrade up = Make<Upgrade>("Upgrade", parent, active);
+        up.anim = up.gameObject.AddComponent<Animator>();
+        up.anim.SetClip("ExitUpgrade", 0.5f, hide: up.gameObject);
         up.scrollSnapRect = Make<ScrollSnapRect>("Pages", up.transform);
         for (int i = 0; i < 5; i++) Obj("Page" + i, up.scrollSnapRect.transform);
         up.level = Enumerable.Range(0, 4).Select(i => Obj("Level" + i, up.transform, false)).ToArray();
@@ -111,7 +113,9 @@ public static class Scenes
         m.purchaser = t.gameObject.AddComponent<Purchaser>();
         m.webView = t.gameObject.AddComponent<WebView>();
         t.gameObject.AddComponent<Loading>();
-        t.gameObject.AddComponent<RateBoxPrefabScript>();
+        RateReward reward = t.gameObject.AddComponent<RateReward>();
+        reward.enabled = false;
+        t.gameObject.AddComponent<RateBoxPrefabScript>().callBack = reward;
         m.rank.rankPlayer = Arts("rank", 20);
         m.rank.list = Many<ElementRank>("RankRow", Obj("RankRows", t).transform, 100, false);
         m.clan.list = Many<ElementClan>("ClanRow", Obj("ClanRows", t).transform, 100, false);
@@ -160,12 +164,13 @@ public static class Scenes
             e.rect = (RectTransform)e.transform;
 
         // The shop: the wheel of characters, their skills, and the owned characters to choose from.
-        Shop shop = h.shop = Make<Shop>("Shop", t);
+        Shop shop = h.shop = Make<Shop>("Shop", t, false);
+        h.skillObj = Obj("SkillPanel", shop.transform);
         shop.priceCharacter = Enumerable.Range(0, 15).Select(i => i * 500).ToArray();
         shop.priceSkill = Enumerable.Range(0, 15).Select(i => 1000 + i * 500).ToArray();
         shop.nameCharacter = Enumerable.Range(0, 15).Select(i => "Hero " + (i + 1)).ToArray();
         shop.spInfo = Arts("info", 15);
-        Spin spin = shop.spin = Make<Spin>("Wheel", shop.transform);
+        Spin spin = shop.spin = Make<Spin>("Wheel", h.skillObj.transform);
         spin.spCharacter = Arts("character", 15);
         spin.spSkill = Arts("skill", 15);
         spin.character = new Image[15];
@@ -179,7 +184,7 @@ public static class Scenes
             item.spin = spin;
             item.index = i;
         }
-        SelectCharacter select = shop.selectCharacter = Make<SelectCharacter>("SelectCharacter", shop.transform);
+        SelectCharacter select = shop.selectCharacter = Make<SelectCharacter>("SelectCharacter", h.skillObj.transform);
         select.scroll = Make<ScrollSnapRect>("Owned", select.transform);
         select.character = new CharacterUI[30];
         for (int i = 0; i < 30; i++)
@@ -188,7 +193,14 @@ public static class Scenes
             select.character[i].index = i % 15;
             select.character[i].isSkill = i >= 15;
         }
-        h.upgradeObj = UpgradePanel(t, true).gameObject;
+        h.upgradeObj = UpgradePanel(shop.transform, false).gameObject;
+
+        // The clips that open and close the shop and switch its tabs.
+        h.anim = t.gameObject.AddComponent<Animator>();
+        foreach (string open in new[] { "ShopLevel", "ShopEndLess", "ShopChat" }) h.anim.SetClip(open, 0.5f, show: shop.gameObject);
+        foreach (string close in new[] { "ExitShop", "ExitShopByUpgrade" }) h.anim.SetClip(close, 0.5f, hide: shop.gameObject);
+        h.anim.SetClip("Skill", 0.5f, show: h.skillObj, hide: h.upgradeObj);
+        h.anim.SetClip("Upgrade", 0.5f, show: h.upgradeObj, hide: h.skillObj);
         Fill();
     }
 
@@ -357,6 +369,8 @@ public static class Scenes
         ui.animScore = Make<Animator>("AnimScore", ui.transform);
         ui.animScore.SetClip("Score", 0.5f, null, "New State");
         ui.animRank = Make<Animator>("AnimRank", ui.transform, false);
+        ui.animMoreCoin = Make<Animator>("MoreCoin", ui.transform, false);
+        ui.animMoreCoin.SetClip("ExitMoreCoin", 0.5f, hide: ui.animMoreCoin.gameObject);
         ui.colorBackGround = new[] { new Color(0.1f, 0.1f, 0.2f), new Color(0.2f, 0.1f, 0.1f), new Color(0.1f, 0.2f, 0.1f), new Color(0.15f, 0.15f, 0.15f) };
         ui.colorItem = new[] { new Color(0.3f, 0.8f, 1f), new Color(1f, 0.5f, 0.3f), new Color(0.4f, 1f, 0.4f), new Color(1f, 1f, 0.4f) };
         ui.gradient = ui.colorItem.Select(c => new Gradient()).ToArray();

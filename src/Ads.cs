@@ -105,9 +105,16 @@ public class Ads : MonoBehaviour
         switch (result)
         {
             case ShowResult.Finished:
-                // Unlocks the next level in the cloud data and moves straight into it.
-                MngHome.mng.clan.infoUser.levelUnlock++;
-                MngHome.mng.clan.UpdateDataUser(MngHome.mng.clan.infoUser);
+                // Unlocks the next level, in the cloud data when signed in, and moves straight into it.
+                if (MngHome.mng.login.type == TypeLogin.none)
+                {
+                    PlayerPrefs.SetInt("LevelUnlock", PlayerPrefs.GetInt("LevelUnlock", 1) + 1);
+                }
+                else
+                {
+                    MngHome.mng.clan.infoUser.levelUnlock++;
+                    MngHome.mng.clan.UpdateDataUser(MngHome.mng.clan.infoUser);
+                }
                 MngLevel.indexLevel++;
                 Loading.loading.LoadScene("Gameplay");
                 break;

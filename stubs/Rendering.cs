@@ -148,16 +148,19 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        class Clip { public float length; public string onEnd, next; }
+        class Clip { public float length; public string onEnd, next; public GameObject show, hide; }
         readonly Dictionary<string, Clip> clips = new Dictionary<string, Clip>();
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         string state = "New State";
         float played;
         bool ended;
 
-        /// <summary>The host tells what a state's clip does: its length, the event it sends at its end, the state it goes to.</summary>
-        public void SetClip(string stateName, float length, string onEnd = null, string next = null) =>
-            clips[stateName] = new Clip { length = length, onEnd = onEnd, next = next };
+        /// <summary>
+        /// The host tells what a state's clip does: its length, the event it sends at its end, the state it goes to,
+        /// and the panel it shows or hides as it starts.
+        /// </summary>
+        public void SetClip(string stateName, float length, string onEnd = null, string next = null, GameObject show = null, GameObject hide = null) =>
+            clips[stateName] = new Clip { length = length, onEnd = onEnd, next = next, show = show, hide = hide };
 
         public string currentState => state;
 
@@ -166,6 +169,9 @@ namespace UnityEngine
             state = stateName;
             played = 0;
             ended = false;
+            if (!clips.TryGetValue(stateName, out Clip clip)) return;
+            clip.hide?.SetActive(false);
+            clip.show?.SetActive(true);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state };
