@@ -139,9 +139,11 @@ public static class Program
     {
         if (type == typeof(string)) return value;
         if (type.IsEnum) return Enum.Parse(type, value);
-        float[] v = value.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
-        if (type == typeof(Vector3)) return new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0);
-        if (type == typeof(Vector2)) return new Vector2(v[0], v[1]);
+        if (type == typeof(Vector3) || type == typeof(Vector2))
+        {
+            float[] v = value.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+            return type == typeof(Vector2) ? new Vector2(v[0], v[1]) : (object)new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0);
+        }
         return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
     }
 
