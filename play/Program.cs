@@ -126,7 +126,9 @@ public static class Program
             PropertyInfo p = t.GetProperty(name, Any | BindingFlags.DeclaredOnly);
             if (p != null) return p.GetValue(target);
         }
-        throw new ArgumentException("no member " + name + " on " + type.Name);
+        GameObject g = target as GameObject ?? (target as Component)?.gameObject;
+        Component c = g?.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == name);
+        return c ?? throw new ArgumentException("no member " + name + " on " + type.Name);
     }
 
     static (object, string) Split(string path)

@@ -171,10 +171,11 @@ public class Home : MonoBehaviour {
                         localPosWorld -= chatWorldPre.fream.rectTransform.sizeDelta.y + 75f;
                         // A run of messages from one sender shares one avatar: the earlier bubble
                         // hides its avatar and the new one reuses its sprite.
-                        if(chatWorldPre.sender != chatWorldCurrent.sender) {
+                        if(chatWorldPre.sender != MngHome.mng.chat.chatWorld[i].idAvata) {
                             chatWorldCurrent.sender = MngHome.mng.chat.chatWorld[i].idAvata;
                         }
                         else {
+                            chatWorldCurrent.sender = MngHome.mng.chat.chatWorld[i].idAvata;
                             chatWorldCurrent.avata.sprite = chatWorldPre.avata.sprite;
                             chatWorldPre.avata.gameObject.SetActive(false);
                             chatWorldCurrent.avata.gameObject.SetActive(true);
@@ -217,10 +218,11 @@ public class Home : MonoBehaviour {
                 if(MngHome.mng.chat.chatClan[i].idAvata != string.Empty) {
                     if(chatClanPre != null) {
                         localPosClan -= chatClanPre.fream.rectTransform.sizeDelta.y + 75f;
-                        if(chatClanPre.sender != chatClanCurrent.sender) {
+                        if(chatClanPre.sender != MngHome.mng.chat.chatClan[i].idAvata) {
                             chatClanCurrent.sender = MngHome.mng.chat.chatClan[i].idAvata;
                         }
                         else {
+                            chatClanCurrent.sender = MngHome.mng.chat.chatClan[i].idAvata;
                             chatClanCurrent.avata.sprite = chatClanPre.avata.sprite;
                             chatClanPre.avata.gameObject.SetActive(false);
                             chatClanCurrent.avata.gameObject.SetActive(true);
@@ -818,10 +820,11 @@ public class Home : MonoBehaviour {
             localPosClan -= chatClanPre.fream.rectTransform.sizeDelta.y + 75f;
             // Consecutive messages from the same sender share one avatar: the previous bubble
             // hides its avatar and the new bubble takes over its sprite.
-            if(chatClanPre.sender != chatClanCurrent.sender) {
+            if(chatClanPre.sender != sender) {
                 chatClanCurrent.sender = sender;
             }
             else {
+                chatClanCurrent.sender = sender;
                 chatClanCurrent.avata.sprite = chatClanPre.avata.sprite;
                 chatClanPre.avata.gameObject.SetActive(false);
                 chatClanCurrent.avata.gameObject.SetActive(true);
@@ -876,15 +879,16 @@ public class Home : MonoBehaviour {
         }
         chatWorldCurrent = Instantiate(elementChat1, Vector3.zero, Quaternion.Euler(0, 0, 0));
         chatWorldCurrent.transform.SetParent(contentChatWorld);
-        chatWorldCurrent.GetText(text, true, string.Empty);
+        chatWorldCurrent.GetText(text, true, sender);
         chatWorldCurrent.transform.localScale = new Vector2(1, 1);
         chatWorldCurrent.ChangeSize();
         if(chatWorldPre != null) {
             localPosWorld -= chatWorldPre.fream.rectTransform.sizeDelta.y + 75f;
-            if(chatWorldPre.sender != chatWorldCurrent.sender) {
+            if(chatWorldPre.sender != sender) {
                 chatWorldCurrent.sender = sender;
             }
             else {
+                chatWorldCurrent.sender = sender;
                 chatWorldCurrent.avata.sprite = chatWorldPre.avata.sprite;
                 chatWorldPre.avata.gameObject.SetActive(false);
                 chatWorldCurrent.avata.gameObject.SetActive(true);
