@@ -21,12 +21,12 @@ public class UnityFindUserNotification : App42CallBack
             InfoUser temp_info = JsonUtility.FromJson<InfoUser>(JsonDocList[i].GetJsonDoc());
             temp_info.idClan = MngHome.mng.clan.infoUser.idClan;
             StorageService temp_storageService = App42API.BuildStorageService();
-            // The update targets the document whose "id" field equals MngHome.mng.login.idType,
-            // with UnityApp42Cb as its callback.
+            // The update targets the record's own document, the one whose "id" field equals
+            // temp_info.id, with UnityApp42Cb as its callback.
             temp_storageService.UpdateDocumentByKeyValue(Constants.databaseKey,
                                                          Constants.collectionUserKey,
                                                          "id",
-                                                         MngHome.mng.login.idType,
+                                                         temp_info.id,
                                                          JsonUtility.ToJson(temp_info),
                                                          new UnityApp42Cb());
         }
