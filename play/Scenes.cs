@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using PaperPlaneTools;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -55,24 +54,21 @@ public static class Scenes
             GameObject g = built[n];
             foreach (Component c in g.GetComponents<Component>())
             {
-                if (c.GetType().Assembly != typeof(Home).Assembly && !(c is RateBoxPrefabScript)) continue;
+                if (c.GetType().Assembly != typeof(Home).Assembly) continue;
                 foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
                     if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(c) != null) continue;
                     Type t = f.FieldType;
                     if (t.Assembly == typeof(Home).Assembly && typeof(Component).IsAssignableFrom(t))
-                        f.SetValue(c, built.Select(b => b.GetComponent<Component>(t)).FirstOrDefault(x => x != null));
+                        f.SetValue(c, built.Select(b => b.GetComponents<Component>().FirstOrDefault(t.IsInstanceOfType)).FirstOrDefault(x => x != null));
                     else if (t == typeof(GameObject)) f.SetValue(c, Obj(f.Name, g.transform, false));
                     else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(c, Obj(f.Name, g.transform).AddComponent(t));
                     else if (t == typeof(Sprite)) f.SetValue(c, Art(f.Name));
-                    else if (t == typeof(AudioClip) || t == typeof(Gradient)) f.SetValue(c, Activator.CreateInstance(t));
                 }
             }
         }
         built.Clear();
     }
-
-    static Component GetComponent<T>(this GameObject g, Type t) => g.GetComponents<Component>().FirstOrDefault(t.IsInstanceOfType);
 
     static ItemUpgrade[] UpgradeItems() => new[]
     {
