@@ -15,15 +15,6 @@ public class AfterRunTests
         return game.Run(0).Wait(5.8f).Do("touch 540 300", "press Character.TapDown", "touch 886 300").Wait(3);
     }
 
-    static string Output(Action act)
-    {
-        TextWriter old = Console.Out;
-        var text = new StringWriter();
-        Console.SetOut(text);
-        try { act(); } finally { Console.SetOut(old); }
-        return text.ToString();
-    }
-
     [Fact]
     public void AGameOverAtHalfOffersARewardScaledToHalf()
     {
@@ -82,7 +73,7 @@ public class AfterRunTests
             game.Do("press MngUI.RewardGameOver");
         }
         int before = game.Prefs("Coin"), reward = (int)game.Get("MngUI.coinReward");
-        string said = Output(() => ((MngUI)game.Get("MngUI")).buttonRewardGameOver.onClick.Invoke());
+        string said = game.Said("press MngUI.buttonRewardGameOver.onClick.Invoke");
         Assert.Contains("open URL:", said);
         Assert.Equal(before + reward, game.Prefs("Coin"));
         Assert.True(PaperPlaneTools.RateBox.Instance.Statistics.DialogIsRated);
@@ -136,7 +127,7 @@ public class AfterRunTests
     public void ASkippableAdPlaysOnEveryThirdCall()
     {
         var game = new Game();
-        string said = Output(() => game.Do(Enumerable.Repeat("press Ads.ShowVideo", 6).ToArray()));
+        string said = game.Said(Enumerable.Repeat("press Ads.ShowVideo", 6).ToArray());
         Assert.Equal(2, said.Split("ad shown: video").Length - 1);
     }
 

@@ -83,12 +83,8 @@ public class ChatTests
         game.Wait(0.1f);
         ElementChat bubble = Bubbles(game).Single();
         Assert.Equal("look \n<u>https://example.org</u>\nnow", bubble.text.text);
-        TextWriter old = Console.Out;
-        var said = new StringWriter();
-        Console.SetOut(said);
-        try { game.Do("press ElementChat#" + (Array.IndexOf(Engine.All().SelectMany(g => g.GetComponents<ElementChat>()).ToArray(), bubble) + 1) + ".fream.Button.onClick.Invoke"); }
-        finally { Console.SetOut(old); }
-        Assert.Contains("open URL: https://example.org", said.ToString());
+        int n = Array.IndexOf(Engine.All().SelectMany(g => g.GetComponents<ElementChat>()).ToArray(), bubble) + 1;
+        Assert.Contains("open URL: https://example.org", game.Said("press ElementChat#" + n + ".fream.Button.onClick.Invoke"));
     }
 
     [Fact]

@@ -62,6 +62,16 @@ public class Game
     public string Text(string path) => (string)Get(path);
     public int Prefs(string key) => PlayerPrefs.GetInt(key);
 
+    /// <summary>What the game prints while the commands run.</summary>
+    public string Said(params string[] commands)
+    {
+        TextWriter old = Console.Out;
+        var text = new StringWriter();
+        Console.SetOut(text);
+        try { Do(commands); } finally { Console.SetOut(old); }
+        return text.ToString();
+    }
+
     /// <summary>Starts a run from the Home screen: a mode button, then level 1 or the endless button.</summary>
     public Game Run(int mode)
     {

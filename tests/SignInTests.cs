@@ -10,15 +10,6 @@ public class SignInTests
     static string Users() =>
         File.Exists(Path.Combine(Application.persistentDataPath, "app42-storage.json")) ? File.ReadAllText(Path.Combine(Application.persistentDataPath, "app42-storage.json")) : string.Empty;
 
-    static string Output(Game game, params string[] commands)
-    {
-        TextWriter old = Console.Out;
-        var text = new StringWriter();
-        Console.SetOut(text);
-        try { game.Do(commands); } finally { Console.SetOut(old); }
-        return text.ToString();
-    }
-
     [Fact]
     public void SigningInWithFacebookStoresANewProfileAndShowsIt()
     {
@@ -31,7 +22,7 @@ public class SignInTests
         Assert.Contains("1001_f", Users());
         game.Do("press Home.Login");
         Assert.False((bool)game.Get("Home.fbButton.raycastTarget"));
-        Assert.Contains("facebook share", Output(game, "press Home.Share"));
+        Assert.Contains("facebook share", game.Said("press Home.Share"));
     }
 
     [Fact]
@@ -84,6 +75,6 @@ public class SignInTests
         Assert.Equal("2002_t", MngHome.mng.login.idType);
         Assert.Equal("https://twitter.com/Cat/profile_image?size=original", MngHome.mng.clan.infoUser.avata);
         Assert.Contains("2002_t", Users());
-        Assert.Contains("twitter post", Output(game, "press Home.Share"));
+        Assert.Contains("twitter post", game.Said("press Home.Share"));
     }
 }
