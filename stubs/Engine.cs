@@ -24,7 +24,7 @@ namespace UnityEngine
 
         public static void Destroy(Object o)
         {
-            if (!IsNull(o)) Engine.toDestroy.Add(o is Component c && !(o is Transform) ? (Object)c : o);
+            if (!IsNull(o)) Engine.toDestroy.Add(o);
         }
 
         public static void DontDestroyOnLoad(Object o)
@@ -215,8 +215,6 @@ namespace UnityEngine
             Engine.Resume(co);
             return co;
         }
-
-        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Pending { owner = this, method = methodName, at = Time.time + time });
         public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == this && i.method == methodName);

@@ -48,10 +48,7 @@ namespace UnityEngine.UI
         public string text { get; set; } = string.Empty;
     }
 
-    public class Selectable : MonoBehaviour
-    {
-        public bool interactable { get; set; } = true;
-    }
+    public class Selectable : MonoBehaviour { }
 
     public class InputField : Selectable
     {
