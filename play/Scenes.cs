@@ -185,11 +185,13 @@ public static class Scenes
         select.character = new CharacterUI[30];
         for (int i = 0; i < 30; i++)
         {
-            select.character[i] = Make<CharacterUI>("Owned" + i, select.scroll.transform, false);
+            select.character[i] = Make<CharacterUI>("Owned" + i, select.scroll.transform, i == 0);
             select.character[i].index = i % 15;
             select.character[i].isSkill = i >= 15;
         }
-        h.upgradeObj = UpgradePanel(shop.transform, false).gameObject;
+        Upgrade upgrade = UpgradePanel(shop.transform, false);
+        upgrade.coin = shop.coin = Make<Text>("Coin", shop.transform);
+        h.upgradeObj = upgrade.gameObject;
 
         // The clips that open and close the shop and switch its tabs.
         h.anim = t.gameObject.AddComponent<Animator>();
@@ -197,6 +199,8 @@ public static class Scenes
         foreach (string close in new[] { "ExitShop", "ExitShopByUpgrade" }) h.anim.SetClip(close, 0.5f, hide: shop.gameObject);
         h.anim.SetClip("Skill", 0.5f, show: h.skillObj, hide: h.upgradeObj);
         h.anim.SetClip("Upgrade", 0.5f, show: h.upgradeObj, hide: h.skillObj);
+        h.anim.SetClip("ExitRank", 0.5f, next: "Clan", when: "Clan");
+        h.anim.SetClip("ExitClan", 0.5f, next: "Rank", when: "Rank");
         Fill();
     }
 
@@ -281,6 +285,8 @@ public static class Scenes
         play.pool = managers.AddComponent<MngPool>();
         play.effect = managers.AddComponent<MngEffect>();
         play.effect.listEffectCollisionBarier = new GameObject[0];
+        play.effect.effectCollisionBarier = Sprite("EffectCollision", null, false);
+        play.effect.effectCollisionBarier.AddComponent<IsOutCamera>();
         play.logic.rankValue = new[] { 100, 200, 400, 800 };
         play.logic.xpCross = new[] { 20, 30, 40, 50, 60, 70, 80, 90 };
         play.logic.rankLevelValue = new[] { 0.4f, 0.7f, 0.9f, 1f };
@@ -295,6 +301,7 @@ public static class Scenes
         cam.AddComponent<Camera>();
         cam.transform.position = new Vector3(0, 0, -10);
         Follow follow = play.follow = cam.AddComponent<Follow>();
+        follow.speed = 8;
         follow.borderL = Obj("BorderLeft", cam.transform).transform;
         follow.borderR = Obj("BorderRight", cam.transform).transform;
         follow.borderL.localPosition = new Vector3(-2.5f, 0, 10);
@@ -359,7 +366,6 @@ public static class Scenes
         // The screen, with the clips whose ends call back into MngUI.
         MngUI ui = play.ui = Make<MngUI>("UI");
         ui.animUI = ui.gameObject.AddComponent<Animator>();
-        ui.animUI.SetClip("Ready", 1.5f, "Begin", "Play");
         ui.animUI.SetClip("GameOver", 1f, "EndAnimGameOver");
         ui.animUI.SetClip("Victory", 1f, "EndAnimGameVictory");
         ui.animScore = Make<Animator>("AnimScore", ui.transform);
@@ -374,6 +380,7 @@ public static class Scenes
         ui.tail = Many<TrailRenderer>("Tail", body.transform, 2);
         ui.spBooster = Arts("booster", 5);
         Transform boosterPanel = Obj("BoosterPanel", ui.transform).transform, boosterButtons = Obj("BoosterButtons", ui.transform).transform;
+        ui.animUI.SetClip("Ready", 1.5f, "Begin", "Play", hide: boosterPanel.gameObject);
         ui.boosters = Many<Booster>("Booster", boosterPanel, 3);
         foreach (Booster b in ui.boosters) b.button = Make<Image>("Use" + b.name, boosterButtons, false);
         ui.rewardObjVictory = Enumerable.Range(0, 3).Select(i => Obj("RewardVictory" + i, ui.transform, false)).ToArray();

@@ -57,6 +57,11 @@ public class ElementClan : MonoBehaviour
     public void Join()
     {
         MngHome.mng.sound.PlaySoundOneShot(0);
+        if (MngHome.mng.login.type == TypeLogin.none)
+        {
+            MngHome.mng.home.ShowMessage("You need to login!", new Vector2(-184, 195));
+            return;
+        }
         MngHome.mng.clan.Join(info);
     }
 }

@@ -28,7 +28,13 @@ public class FacebookLogin : MonoBehaviour
 
     public void ShareLink()
     {
-        FB.ShareLink(new Uri(shareUrl), "Check out this game");
+        FB.ShareLink(new Uri(shareUrl), "Check out this game", result =>
+        {
+            if (!result.Cancelled)
+            {
+                MngHome.mng.login.PayShare();
+            }
+        });
     }
 
     public void Invite()

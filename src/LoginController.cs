@@ -60,6 +60,19 @@ public class LoginController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A finished share from a run's reward button pays the run's coinReward to the cloud profile; a share from
+    /// the Home screen, where no run's UI is left, pays nothing.
+    /// </summary>
+    public void PayShare()
+    {
+        if (MngPlay.mng.ui != null)
+        {
+            MngHome.mng.clan.infoUser.coin += MngPlay.mng.ui.coinReward;
+            MngHome.mng.clan.UpdateDataUser(MngHome.mng.clan.infoUser);
+        }
+    }
+
     public void Logout()
     {
         MngHome.mng.chat.Disconnect();

@@ -159,9 +159,10 @@ public class MngUI : MonoBehaviour
             }
         else
         {
+            int random = UnityEngine.Random.Range(0, bgColor.Length);
             for (int i = 0; i < bgImage.Length; i++)
             {
-                bgImage[i].sprite = bgColor[MngHome.colorBg];
+                bgImage[i].sprite = bgColor[random];
             }
         }
     }
@@ -196,7 +197,8 @@ public class MngUI : MonoBehaviour
     {
         // Adds up to 3 xp in proportion to the share of level coins collected in endless mode.
         // Example: 10 of 20 coins gives (10/20)*3 = 1 after truncation.
-        xpInfinite += (int)((MngPlay.mng.level.countCoinInfinite * 1.0f / (float)MngPlay.mng.level.info.coin.Length) * 3.0f); // 3 xp
+        int xpSection = (int)((MngPlay.mng.level.countCoinInfinite * 1.0f / (float)MngPlay.mng.level.info.coin.Length) * 3.0f); // 3 xp
+        xpInfinite += xpSection;
 
         // Subtracts what earlier calls already paid out, so a second game over after a continue
         // only awards what was gained since then.
@@ -228,6 +230,10 @@ public class MngUI : MonoBehaviour
             PlayerPrefs.SetInt("TypeRank", (int)a.x);
             PlayerPrefs.SetInt("StepRank", (int)a.y);
         }
+        // The endless bonus is paid now. The current section's share is counted again at its end or
+        // at a second game over after a continue, so it is taken back then, and only what was
+        // earned since is paid.
+        xpInfinite = -xpSection;
     }
 
     int tmpXp;

@@ -17,6 +17,6 @@ public class TwitterLogin : MonoBehaviour
 
     public void Share()
     {
-        Twitter.Compose("Check out this game " + shareUrl);
+        Twitter.Compose("Check out this game " + shareUrl, () => MngHome.mng.login.PayShare(), () => Debug.Log("Twitter post cancelled"));
     }
 }

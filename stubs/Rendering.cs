@@ -148,7 +148,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        class Clip { public float length; public string onEnd, next; public GameObject show, hide; }
+        class Clip { public float length; public string onEnd, next, when; public GameObject show, hide; }
         readonly Dictionary<string, Clip> clips = new Dictionary<string, Clip>();
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         string state = "New State";
@@ -156,11 +156,11 @@ namespace UnityEngine
         bool ended;
 
         /// <summary>
-        /// The host tells what a state's clip does: its length, the event it sends at its end, the state it goes to,
-        /// and the panel it shows or hides as it starts.
+        /// The host tells what a state's clip does: its length, the event it sends at its end, the state it goes to
+        /// (only while the bool named by when is true, where one is named), and the panel it shows or hides as it starts.
         /// </summary>
-        public void SetClip(string stateName, float length, string onEnd = null, string next = null, GameObject show = null, GameObject hide = null) =>
-            clips[stateName] = new Clip { length = length, onEnd = onEnd, next = next, show = show, hide = hide };
+        public void SetClip(string stateName, float length, string onEnd = null, string next = null, GameObject show = null, GameObject hide = null, string when = null) =>
+            clips[stateName] = new Clip { length = length, onEnd = onEnd, next = next, show = show, hide = hide, when = when };
 
         public string currentState => state;
 
@@ -187,7 +187,7 @@ namespace UnityEngine
             ended = true;
             string from = state;
             if (clip.onEnd != null) gameObject.SendMessage(clip.onEnd);
-            if (clip.next != null && state == from) Play(clip.next);
+            if (clip.next != null && state == from && (clip.when == null || parameters.TryGetValue(clip.when, out object on) && (bool)on)) Play(clip.next);
         }
     }
 

@@ -1,6 +1,6 @@
 // Stand-ins for the Facebook.Unity and Twitter sign-in services: a login succeeds with the identity in the
 // environment variable FB_USER or TWITTER_USER ("id name") and is cancelled where it is unset; share, invite and
-// post print what they would send.
+// post print what they would send; a share answers finished while the identity is set.
 using System;
 
 namespace Facebook.Unity
@@ -27,7 +27,12 @@ namespace Facebook.Unity
             callback(Identity.Of("FB_USER"));
         }
 
-        public static void ShareLink(Uri contentURL, string contentTitle) => Console.WriteLine("facebook share: " + contentTitle + " " + contentURL);
+        public static void ShareLink(Uri contentURL, string contentTitle, Action<LoginResult> callback)
+        {
+            Console.WriteLine("facebook share: " + contentTitle + " " + contentURL);
+            callback(new LoginResult { Cancelled = Identity.Of("FB_USER").Cancelled });
+        }
+
         public static void AppRequest(string message) => Console.WriteLine("facebook invite: " + message);
     }
 
@@ -57,6 +62,10 @@ namespace TwitterKit
             if (r.Cancelled) failure("cancelled"); else success(r);
         }
 
-        public static void Compose(string text) => Console.WriteLine("twitter post: " + text);
+        public static void Compose(string text, Action success, Action cancel)
+        {
+            Console.WriteLine("twitter post: " + text);
+            if (Facebook.Unity.Identity.Of("TWITTER_USER").Cancelled) cancel(); else success();
+        }
     }
 }

@@ -9,9 +9,10 @@ using Xunit;
 public class AfterRunTests
 {
     // Level 1 steered into the barrier just past the 50% marker.
-    static Game GameOverAtHalf()
+    static Game GameOverAtHalf(string fbUser = null)
     {
-        var game = new Game();
+        var game = new Game(fbUser);
+        if (fbUser != null) game.Do("press Home.LoginFb").Wait(1);
         return game.Run(0).Wait(5.8f).Do("touch 540 300", "press Character.TapDown", "touch 886 300").Wait(3);
     }
 
@@ -63,20 +64,41 @@ public class AfterRunTests
         Assert.Equal(before + reward, game.Prefs("Coin"));
     }
 
-    [Fact]
-    public void RatingForTheRateRewardPaysItsCoins()
+    // Rolls the game-over reward again until it is the kind asked for: 0 rate, 1 ad, 2 share.
+    static Game Offering(Game game, int kind)
     {
-        Game game = GameOverAtHalf();
-        for (int seed = 0; !((GameObject)game.Get("MngUI.rewardObjGameOver.0")).activeSelf; seed++)
+        for (int seed = 0; !((GameObject)game.Get("MngUI.rewardObjGameOver." + kind)).activeSelf; seed++)
         {
             UnityEngine.Random.InitState(seed);
             game.Do("press MngUI.RewardGameOver");
         }
+        return game;
+    }
+
+    [Fact]
+    public void RatingForTheRateRewardPaysItsCoins()
+    {
+        Game game = Offering(GameOverAtHalf(), 0);
         int before = game.Prefs("Coin"), reward = (int)game.Get("MngUI.coinReward");
         string said = game.Said("press MngUI.buttonRewardGameOver.onClick.Invoke");
         Assert.Contains("open URL:", said);
         Assert.Equal(before + reward, game.Prefs("Coin"));
         Assert.True(PaperPlaneTools.RateBox.Instance.Statistics.DialogIsRated);
+    }
+
+    [Fact]
+    public void AFinishedShareForTheShareRewardPaysItsCoinsButACancelledOneOrOneFromHomeNothing()
+    {
+        Game game = Offering(GameOverAtHalf("1001 Ann"), 2);
+        int before = MngHome.mng.clan.infoUser.coin, reward = (int)game.Get("MngUI.coinReward");
+        game.User(null);
+        game.Do("press MngUI.buttonRewardGameOver.onClick.Invoke");
+        Assert.Equal(before, MngHome.mng.clan.infoUser.coin);
+        game.User("1001 Ann");
+        Assert.Contains("facebook share", game.Said("press MngUI.buttonRewardGameOver.onClick.Invoke"));
+        Assert.Equal(before + reward, MngHome.mng.clan.infoUser.coin);
+        game.Do("press MngUI.Home").Wait(0.2f).Do("press Home.Share");
+        Assert.Equal(before + reward, MngHome.mng.clan.infoUser.coin);
     }
 
     [Fact]

@@ -73,6 +73,18 @@ public class ClanTests
     }
 
     [Fact]
+    public void AGuestsJoinAsksForASignInAndSendsNothing()
+    {
+        Game game = AnnCreatesClimbers();
+        game.User(null);
+        game.Restart();
+        game.Do("press Home.Clan", "press ElementClan#1.Join");
+        Assert.Equal("You need to login!", game.Text("Home.messageText.text"));
+        As(game, "1001 Ann");
+        Assert.Empty(MngHome.mng.clan.infoUser.notification);
+    }
+
+    [Fact]
     public void ATakenClanNameIsRefused()
     {
         Game game = AnnCreatesClimbers().Do("press Home.CreateGroup", "press Home.CreateClan");

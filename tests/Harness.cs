@@ -62,13 +62,14 @@ public class Game
     public string Text(string path) => (string)Get(path);
     public int Prefs(string key) => PlayerPrefs.GetInt(key);
 
-    /// <summary>What the game prints while the commands run.</summary>
+    /// <summary>What the game prints while the commands run, errors included.</summary>
     public string Said(params string[] commands)
     {
-        TextWriter old = Console.Out;
+        TextWriter old = Console.Out, oldError = Console.Error;
         var text = new StringWriter();
         Console.SetOut(text);
-        try { Do(commands); } finally { Console.SetOut(old); }
+        Console.SetError(text);
+        try { Do(commands); } finally { Console.SetOut(old); Console.SetError(oldError); }
         return text.ToString();
     }
 

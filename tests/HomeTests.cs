@@ -32,6 +32,16 @@ public class HomeTests
     }
 
     [Fact]
+    public void OnANewInstallTheShopShowsTheFreeHeroAsOwnedAndTheUpgradeTabShowsTheCoins()
+    {
+        Game game = Shop(300);
+        Assert.Equal("Hero 1", game.Text("Shop.nameC.text"));
+        Assert.Equal(Owned, (Color)game.Get("Shop.buy.color"));
+        game.Do("press Home.Upgrade").Wait(0.5f);
+        Assert.Equal("300", game.Text("Upgrade.coin.text"));
+    }
+
+    [Fact]
     public void ASkillNeedsItsCharacterFirst()
     {
         Game game = Turn(Shop(5000), 1).Do("press Shop.DisplayPriceSkill");
@@ -90,6 +100,17 @@ public class HomeTests
         Assert.Equal(0.6f, (float)game.Get("MngHome.mng.sound.music.volume"));
         Assert.Equal("background1", ((Sprite)game.Get("Home.bgImage.1.sprite")).name);
         Assert.Equal(2, (int)game.Get("Home.dropdown.value"));
+        game.Do("set Home.dropdown.value 0", "press ChangeSortinglayerDropDown.ChangeColor").Run(0);
+        Assert.StartsWith("background", ((Sprite)game.Get("MngUI.bgImage.0.sprite")).name);
+    }
+
+    [Fact]
+    public void RankAndClanSwapThroughTheOpenPanelsExit()
+    {
+        Game game = new Game().Do("press Home.Rank").Wait(0.6f).Do("press Home.Clan").Wait(0.6f);
+        Assert.Equal("Clan", game.Text("Home.anim.currentState"));
+        game.Do("press Home.Rank").Wait(0.6f);
+        Assert.Equal("Rank", game.Text("Home.anim.currentState"));
     }
 
     [Theory]

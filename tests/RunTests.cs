@@ -5,7 +5,7 @@ using Xunit;
 public class RunTests
 {
     [Fact]
-    public void AnEndlessRunChainsSectionsAndItsGameOverPaysXpInfinite()
+    public void AnEndlessRunChainsSectionsAndItsGameOverPaysXpInfiniteOnce()
     {
         var game = new Game();
         game.Run(2).Wait(4.5f);
@@ -13,11 +13,18 @@ public class RunTests
         game.Wait(1);
         Assert.Equal(5, (int)game.Get("MngUI.percent"));
         Assert.Equal(8.35f, (float)game.Get("Follow.speed"), 3);
-        Assert.True((int)game.Get("MngUI.xpInfinite") > 0);
+        int bonus = (int)game.Get("MngUI.xpInfinite");
+        Assert.True(bonus > 0);
         game.Do("touch 540 300", "press Character.TapDown", "touch 886 300").Wait(4);
         Assert.Equal("GameOver", game.Text("MngUI.animUI.currentState"));
         int score = (int)game.Get("Character.score"), coins = (int)game.Get("MngPlay.mng.level.countCoinTmp");
-        Assert.Equal(Mathf.RoundToInt(score * 37.5f / coins) + (int)game.Get("MngUI.xpInfinite"), game.Prefs("Xp"));
+        int section = -(int)game.Get("MngUI.xpInfinite");
+        Assert.Equal(Mathf.RoundToInt(score * 37.5f / coins) + bonus + section, game.Prefs("Xp"));
+        int xp = game.Prefs("Xp");
+        game.Do("press MngUI.Continue", "touch up").Wait(1).Do("touch 540 300", "press Character.TapDown", "touch 886 300").Wait(8);
+        Assert.Equal("GameOver", game.Text("MngUI.animUI.currentState"));
+        Assert.Equal(score, (int)game.Get("Character.score"));
+        Assert.Equal(xp, game.Prefs("Xp"));
     }
 
     [Fact]
@@ -42,6 +49,7 @@ public class RunTests
         Assert.False((bool)game.Get("MngUI.boosters.0.transform.parent.gameObject.activeSelf"));
         game.Wait(2).Do("touch 540 300", "press Character.TapDown", "touch 100 300").Wait(0.1f);
         Assert.Equal("TutorialSwipeRight", game.Text("MngUI.animUI.currentState"));
+        Assert.True(((Vector3)game.Get("Follow.transform.position")).y > 1);
         game.Do("touch 600 300").Wait(0.2f);
         Assert.Equal("Level 1", game.Text("MngUI.levelBegin.text"));
         Assert.Equal(1, game.Prefs("Tutorial"));
@@ -75,9 +83,18 @@ public class RunTests
     {
         Game game = Begun().Do("press Character.ShieldBig 3", "touch 540 300", "press Character.TapDown", "touch 886 300").Wait(2.5f);
         Assert.True((bool)game.Get("Character.gameObject.activeSelf"));
-        Assert.Contains(((MngEffect)game.Get("MngPlay.mng.effect")).listEffectCollisionBarier, e => e.activeSelf);
+        Assert.Contains(((MngEffect)game.Get("MngPlay.mng.effect")).listEffectCollisionBarier, e => e.transform.position.y > 0);
         game.Wait(3);
         Assert.False((bool)game.Get("Character.gameObject.activeSelf"));
+    }
+
+    [Fact]
+    public void ACollisionEffectIsFreedOffScreenSoAShieldAbsorbsMoreThanFiveBarriers()
+    {
+        Game game = Begun(2).Do("touch 540 300", "press Character.TapDown");
+        string said = game.Said(Enumerable.Range(0, 6).SelectMany(i => new[] { "press Character.ShieldBig 100", "touch 886 300", "wait 2", "touch 100 300", "wait 2" }).ToArray());
+        Assert.DoesNotContain("Exception", said);
+        Assert.True((bool)game.Get("Character.gameObject.activeSelf"));
     }
 
     [Fact]
@@ -110,5 +127,8 @@ public class RunTests
         game.Do("press Booster#2.Buy");
         Assert.Equal(50, game.Prefs("Coin"));
         Assert.False((bool)game.Get("Booster#2.button.gameObject.activeSelf"));
+        game.Do("press MngUI.Ready");
+        Assert.False((bool)game.Get("Booster#1.transform.parent.gameObject.activeSelf"));
+        Assert.True((bool)game.Get("Booster#1.button.gameObject.activeSelf"));
     }
 }
