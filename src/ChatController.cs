@@ -38,6 +38,17 @@ public class ChatController : MonoBehaviour, NotifyListener
         client.SubscribeRoom(Constants.idRoomWorld);
     }
 
+    /// <summary>
+    /// AppWarp hands its messages to the listeners only from the client's Update, called each frame.
+    /// </summary>
+    private void Update()
+    {
+        if (client != null)
+        {
+            client.Update();
+        }
+    }
+
     public void Disconnect()
     {
         if (client != null)

@@ -1,5 +1,5 @@
 // Stand-in for the App42 cloud backend: a small working document store. StorageService keeps JSON documents per
-// database and collection in memory and in a file under persistentDataPath; AvatarService keeps uploaded images
+// database and collection in a file under SERVER_DATA (GAME_DATA when unset); AvatarService keeps uploaded images
 // there too. Every call answers its App42CallBack at once: OnSuccess with the documents, or OnException with an
 // App42NotFoundException when nothing matches.
 using System;
@@ -11,6 +11,21 @@ using System.Text.Json.Nodes;
 using com.shephertz.app42.paas.sdk.csharp.avatar;
 using com.shephertz.app42.paas.sdk.csharp.storage;
 using UnityEngine;
+
+/// <summary>The online services' folder: SERVER_DATA, or persistentDataPath where it is unset.</summary>
+static class ServerData
+{
+    public static string Folder
+    {
+        get
+        {
+            string path = Environment.GetEnvironmentVariable("SERVER_DATA");
+            if (string.IsNullOrEmpty(path)) return Application.persistentDataPath;
+            Directory.CreateDirectory(path);
+            return path;
+        }
+    }
+}
 
 namespace com.shephertz.app42.paas.sdk.csharp
 {
@@ -77,7 +92,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.storage
     {
         string orderByDescending;
 
-        static string FilePath => Path.Combine(Application.persistentDataPath, "app42-storage.json");
+        static string FilePath => Path.Combine(ServerData.Folder, "app42-storage.json");
 
         static Dictionary<string, List<string>> Load() =>
             File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, List<string>>>(File.ReadAllText(FilePath)) : new Dictionary<string, List<string>>();
@@ -151,7 +166,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.avatar
         /// <summary>Keeps the image under its name and answers an Avatar whose address names the kept file.</summary>
         public void CreateAvatar(string avatarName, string userName, byte[] image, string description, App42CallBack callBack)
         {
-            string folder = Path.Combine(Application.persistentDataPath, "avatars");
+            string folder = Path.Combine(ServerData.Folder, "avatars");
             Directory.CreateDirectory(folder);
             string file = Path.Combine(folder, avatarName + ".png");
             File.WriteAllBytes(file, image ?? new byte[0]);

@@ -1,6 +1,10 @@
-// Stand-in for the AppWarp chat server: clients live in this process. A room message reaches every connected
-// client subscribed to the room, the sender included; a private message reaches the named user's client.
+// Stand-in for the AppWarp chat server: messages pass between running games through a file in SERVER_DATA
+// (GAME_DATA when unset), one JSON line a message. A connected client gets the messages sent after it connected, to
+// its rooms (the sender's own included) or to its user name, when its Update is called.
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Text.Json;
 using com.shephertz.app42.gaming.multiplayer.client.events;
 using com.shephertz.app42.gaming.multiplayer.client.listener;
 
@@ -8,11 +12,15 @@ namespace com.shephertz.app42.gaming.multiplayer.client
 {
     public class WarpClient
     {
+        class Message { public string from { get; set; } public string room { get; set; } public string to { get; set; } public string text { get; set; } }
+
         static WarpClient instance;
-        static readonly List<WarpClient> connected = new List<WarpClient>();
         readonly List<NotifyListener> listeners = new List<NotifyListener>();
         readonly HashSet<string> rooms = new HashSet<string>();
+        long read = -1;
         public string userName { get; private set; }
+
+        static string FilePath => Path.Combine(ServerData.Folder, "appwarp-messages.jsonl");
 
         public static void initialize(string apiKey, string secretKey) => instance ??= new WarpClient();
         public static WarpClient GetInstance() => instance;
@@ -22,12 +30,12 @@ namespace com.shephertz.app42.gaming.multiplayer.client
         public void Connect(string user)
         {
             userName = user;
-            if (!connected.Contains(this)) connected.Add(this);
+            if (read < 0) read = File.Exists(FilePath) ? new FileInfo(FilePath).Length : 0;
         }
 
         public void Disconnect()
         {
-            connected.Remove(this);
+            read = -1;
             rooms.Clear();
         }
 
@@ -36,25 +44,42 @@ namespace com.shephertz.app42.gaming.multiplayer.client
 
         public void SendChat(string message)
         {
-            foreach (WarpClient c in connected.ToArray())
-                foreach (string room in rooms)
-                    if (c.rooms.Contains(room))
-                        foreach (NotifyListener l in c.listeners.ToArray()) l.onChatReceived(new ChatEvent(userName, message, room));
+            foreach (string room in rooms) Send(new Message { from = userName, room = room, text = message });
         }
 
-        public void sendPrivateChat(string toUser, string message)
+        public void sendPrivateChat(string toUser, string message) => Send(new Message { from = userName, to = toUser, text = message });
+
+        static void Send(Message message)
         {
-            foreach (WarpClient c in connected.ToArray())
-                if (c.userName == toUser)
-                    foreach (NotifyListener l in c.listeners.ToArray()) l.onPrivateChatReceived(userName, message);
+            using var file = new FileStream(FilePath, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
+            byte[] line = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(message) + "\n");
+            file.Write(line, 0, line.Length);
         }
 
-        /// <summary>Forgets every client, as a new start of the process.</summary>
-        public static void Reset()
+        /// <summary>Hands the messages that arrived since the last call to the listeners.</summary>
+        public void Update()
         {
-            instance = null;
-            connected.Clear();
+            if (read < 0 || !File.Exists(FilePath)) return;
+            using var file = new FileStream(FilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+            if (file.Length <= read) return;
+            file.Position = read;
+            byte[] bytes = new byte[file.Length - read];
+            int count = file.Read(bytes, 0, bytes.Length);
+            int end = System.Array.LastIndexOf(bytes, (byte)'\n', count - 1);
+            if (end < 0) return;
+            read += end + 1;
+            foreach (string line in Encoding.UTF8.GetString(bytes, 0, end).Split('\n'))
+            {
+                Message m = JsonSerializer.Deserialize<Message>(line);
+                if (m.room != null && rooms.Contains(m.room))
+                    foreach (NotifyListener l in listeners.ToArray()) l.onChatReceived(new ChatEvent(m.from, m.text, m.room));
+                else if (m.to == userName)
+                    foreach (NotifyListener l in listeners.ToArray()) l.onPrivateChatReceived(m.from, m.text);
+            }
         }
+
+        /// <summary>Forgets the client, as a new start of the process.</summary>
+        public static void Reset() => instance = null;
     }
 }
 

@@ -42,10 +42,12 @@ public class ChatTests
     public void AWorldMessageSentShowsAsABubbleAndReachesTheOtherPlayer()
     {
         Game game = SignedIn(out Player bob).Do("press Home.ChatMode", "press Home.ChatWorld", "set Home.textChatWorld.text hi all", "press Home.SendWorld");
+        bob.client.Update();
         Assert.Equal(new[] { "1001_Ann_f: hi all" }, bob.heard);
         Assert.Equal("hi all", Bubbles(game).Single().text.text);
         Assert.Equal(string.Empty, game.Text("Home.textChatWorld.text"));
         game.Do("press Home.SendWorld");
+        bob.client.Update();
         Assert.Single(bob.heard);
     }
 

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using com.shephertz.app42.gaming.multiplayer.client;
 using com.shephertz.app42.gaming.multiplayer.client.events;
@@ -49,6 +51,7 @@ public class ClanTests
         bob.AddNotificationListener(listener);
         bob.Connect("1002_Bob_f");
         game.Do("set Home.textChatClan.text hello clan", "press Home.SendClan");
+        bob.Update();
         Assert.Equal(new[] { "1001_Ann_f: hello clan" }, listener.heard);
 
         As(game, "1002 Bob");
@@ -82,6 +85,24 @@ public class ClanTests
         Assert.Equal("You need to login!", game.Text("Home.messageText.text"));
         As(game, "1001 Ann");
         Assert.Empty(MngHome.mng.clan.infoUser.notification);
+    }
+
+    [Fact]
+    public void TwoInstallsOnOneServerShareTheCloudButKeepTheirOwnPrefs()
+    {
+        Environment.SetEnvironmentVariable("SERVER_DATA", Path.Combine(Path.GetTempPath(), "server-test-" + Guid.NewGuid().ToString("N")));
+        try
+        {
+            AnnCreatesClimbers();
+            var bob = new Game("1002 Bob", tutorial: true);
+            bob.Do("press Home.LoginFb").Wait(1).Do("press Home.Clan", "set Home.keySearchClan.text climb", "press Home.SearchClan");
+            Assert.Equal("Climbers", bob.Text("ElementClan#1.nameClan.text"));
+            Assert.False(PlayerPrefs.HasKey("Tutorial"));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("SERVER_DATA", null);
+        }
     }
 
     [Fact]
