@@ -137,12 +137,12 @@ public class Character : MonoBehaviour
     }
 
     /// <summary>
-    /// Polls every 0.02 s until the finger has moved dis pixels from where the tutorial touch
-    /// began, then starts the right-swipe prompt.
+    /// Polls every 0.02 s until a finger is down dis pixels from where the tutorial touch began,
+    /// then starts the right-swipe prompt.
     /// </summary>
     private IEnumerator TutorialLeft()
     {
-        while (Mathf.Abs(Input.GetTouch(0).position.x - this.x) < this.dis)
+        while (Input.touchCount == 0 || Mathf.Abs(Input.GetTouch(0).position.x - this.x) < this.dis)
         {
             yield return new WaitForSeconds(0.02f);
         }
@@ -157,7 +157,7 @@ public class Character : MonoBehaviour
     /// </summary>
     private IEnumerator TutorialRight()
     {
-        while (Mathf.Abs(Input.GetTouch(0).position.x - this.x) < this.dis)
+        while (Input.touchCount == 0 || Mathf.Abs(Input.GetTouch(0).position.x - this.x) < this.dis)
         {
             yield return new WaitForSeconds(0.02f);
         }
@@ -429,6 +429,7 @@ public class Character : MonoBehaviour
             this.isShield = true;
             // Restarting the timer means a new shield always lasts a full 3 s from this pickup.
             if (base.IsInvoking("UnShield")) base.CancelInvoke("UnShield");
+            if (base.IsInvoking("CancleShield")) base.CancelInvoke("CancleShield");
             base.Invoke("UnShield", 3f);
         }
         else if (col.tag == "ShieldBig")
@@ -616,6 +617,7 @@ public class Character : MonoBehaviour
         this.shieldEffect.gameObject.SetActive(true);
         this.shieldEffect.Play("k");
         if (base.IsInvoking("UnShield")) base.CancelInvoke("UnShield");
+        if (base.IsInvoking("CancleShield")) base.CancelInvoke("CancleShield");
         base.Invoke("UnShield", 2f);
     }
 

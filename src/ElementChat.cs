@@ -27,8 +27,10 @@ public class ElementChat : MonoBehaviour
 
     public void GetAvatar()
     {
-        // The sender must hold at least three underscore-separated parts, or result[2] throws.
+        // The sender must hold an underscore, or the split throws. The id runs to the first one and
+        // the kind follows the last, so a name may hold underscores of its own.
         string[] result = sender.Split('_');
+        result = new string[] { result[0], string.Join("_", result, 1, result.Length - 2), result[result.Length - 1] };
         int index = MngHome.mng.chat.FindIndex(result[0] + "_" + result[2],true);
         if (index >= 0)
         {
@@ -55,8 +57,10 @@ public class ElementChat : MonoBehaviour
     }
     IEnumerator WaitGetAvata(string url, string id)
     {
-        WWW www = new WWW(url);
+        using WWW www = new WWW(url);
         yield return www;
+        // A failed download keeps the row's avatar and caches nothing.
+        if (!string.IsNullOrEmpty(www.error)) yield break;
         Sprite sp = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
         avata.sprite = sp;
         // Downloaded avatars are cached in the chat manager so later rows with the same key skip
@@ -125,7 +129,7 @@ public class ElementChat : MonoBehaviour
         if (tmp.ToLower().Contains("http://") || tmp.ToLower().Contains("https://"))
         {
             int index;
-            index = tmp.IndexOf("http://");
+            index = tmp.IndexOf("http://", System.StringComparison.OrdinalIgnoreCase);
             if (index >= 0)
             {
                 if (index > 0)
@@ -163,7 +167,7 @@ public class ElementChat : MonoBehaviour
             }
             else
             {
-                index = tmp.IndexOf("https://");
+                index = tmp.IndexOf("https://", System.StringComparison.OrdinalIgnoreCase);
                 // An index of 0 falls through to the else branch, which handles a link at the
                 // start.
                 if (index > 0)
@@ -215,7 +219,7 @@ public class ElementChat : MonoBehaviour
         if (tmp.ToLower().Contains("http://") || tmp.ToLower().Contains("https://"))
         {
             int index;
-            index = tmp.IndexOf("http://");
+            index = tmp.IndexOf("http://", System.StringComparison.OrdinalIgnoreCase);
             if (index >= 0)
             {
                 if (index > 0)
@@ -251,7 +255,7 @@ public class ElementChat : MonoBehaviour
             }
             else
             {
-                index = tmp.IndexOf("https://");
+                index = tmp.IndexOf("https://", System.StringComparison.OrdinalIgnoreCase);
                 if (index > 0)
                 {
                     string s1 = tmp.Substring(0, index);

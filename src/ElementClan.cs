@@ -48,7 +48,8 @@ public class ElementClan : MonoBehaviour
             Text row = i < content.childCount ? content.GetChild(i).GetComponent<Text>() : Instantiate(memberRow, Vector3.zero, Quaternion.Euler(0, 0, 0));
             row.transform.SetParent(content);
             row.transform.localPosition = new Vector3(0, -heightMember * i, 0);
-            row.text = (i + 1) + ". " + info.member[i].Split('_')[1];
+            string[] parts = info.member[i].Split('_');
+            row.text = (i + 1) + ". " + string.Join("_", parts, 1, parts.Length - 2);
             row.gameObject.SetActive(true);
         }
         content.sizeDelta = new Vector2(content.sizeDelta.x, heightMember * info.member.Length);

@@ -398,8 +398,8 @@ public class Home : MonoBehaviour {
 
     public void SearchClan() {
         MngHome.mng.sound.PlaySoundOneShot(0);
-        loadingClan.SetActive(true);
         if(keySearchClan.text != string.Empty) {
+            loadingClan.SetActive(true);
             MngHome.mng.clan.SearchClan(keySearchClan.text);
         }
         else {

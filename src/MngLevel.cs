@@ -51,9 +51,8 @@ public class MngLevel : MonoBehaviour {
                     info = JsonUtility.FromJson<InfoLevel>((Resources.Load("Level/Level" + ((indexLevel%20 == 0) ? 20 : indexLevel%20))).ToString ());
                 }
                 countCoinTmp = info.coin.Length;
-                // Item cursor starts at the first coin above the spawn line, indexing the coin
-                // array.
-                countItem = Array.FindIndex (info.coin, b => b.position.y > posCheckZen.position.y);
+                // Item cursor starts at the first item above the spawn line.
+                countItem = Array.FindIndex (info.item, b => b.position.y > posCheckZen.position.y);
                 countItem = countItem >= 0 ? countItem : 0;
             }else{
                 info = JsonUtility.FromJson<InfoLevel>((Resources.Load("Part/Part1")).ToString ());
@@ -66,20 +65,23 @@ public class MngLevel : MonoBehaviour {
             countBarrier = Array.FindIndex (info.barrier, b => b.position.y > posCheckZen.position.y);
             countCoin = Array.FindIndex (info.coin, b => b.position.y > posCheckZen.position.y);
             countBarrier = countBarrier >= 0 ? countBarrier : 0;
-            countCoin = countDestination >= 0 ? countDestination : 0;
+            countCoin = countCoin >= 0 ? countCoin : 0;
             // Entries already below the spawn line are placed at start; only barriers, coins and
-            // items are handled here, without calling SetActive.
+            // items are handled here. Each is activated before the next Get, or the pool hands the
+            // same object back.
             for(int i = 0; i < countBarrier; ++i)
             {
                 objB = MngPlay.mng.pool.GetBarrier(info.barrier[i].index).gameObject;
                 objB.transform.position = new Vector3(info.barrier[i].position.x, info.barrier[i].position.y, 0);
                 objB.transform.localEulerAngles = new Vector3(0, 0, info.barrier[i].angle);
                 objB.transform.localScale = new Vector2(info.barrier[i].scale.x, info.barrier[i].scale.y);
+                objB.SetActive(true);
             }
             for(int i = 0; i < countCoin; ++i)
             {
                 objC = MngPlay.mng.pool.GetCoin();
                 objC.transform.position = new Vector3(info.coin[i].position.x, info.coin[i].position.y, 0);
+                objC.SetActive(true);
             }
             if(infinite == false)
             {
@@ -87,6 +89,7 @@ public class MngLevel : MonoBehaviour {
                 {
                     objI = MngPlay.mng.pool.GetItem(Random.Range (2, MngPlay.mng.pool.item.Length));
                     objI.transform.position = new Vector3(info.item[i].position.x, info.item[i].position.y, 0);
+                    objI.SetActive(true);
                 }
             }
         }else{
@@ -138,8 +141,9 @@ public class MngLevel : MonoBehaviour {
             if(info.item[countItem].position.y <= posCheckZen.position.y)
             {
                 // The item type depends on whether the newest barrier repeats the one before it; a
-                // colour item is registered with the pool and given the current UI colour.
-                if(info.barrier[countBarrier].index == info.barrier[countBarrier -1].index)
+                // colour item, also taken while fewer than two are placed, is registered with the
+                // pool and given the current UI colour.
+                if(countBarrier > 1 && info.barrier[countBarrier -1].index == info.barrier[countBarrier -2].index)
                 {
                     objI = MngPlay.mng.pool.GetItem(Random.Range (2, MngPlay.mng.pool.item.Length));
                 }else{
@@ -235,18 +239,20 @@ public class MngLevel : MonoBehaviour {
                 countBarrier = Array.FindIndex (info.barrier, b => (localInfinite + b.position.y) > posCheckZen.position.y);
                 countCoin = Array.FindIndex (info.coin, b => (localInfinite + b.position.y) > posCheckZen.position.y);
                 countBarrier = countBarrier >= 0 ? countBarrier : 0;
-                countCoin = countDestination >= 0 ? countDestination : 0;
+                countCoin = countCoin >= 0 ? countCoin : 0;
                 for(int i = 0; i < countBarrier; ++i)
                 {
                     objB = MngPlay.mng.pool.GetBarrier(info.barrier[i].index).gameObject;
                     objB.transform.position = new Vector3(info.barrier[i].position.x, localInfinite + info.barrier[i].position.y, 0);
                     objB.transform.localEulerAngles = new Vector3(0, 0, info.barrier[i].angle);
                     objB.transform.localScale = new Vector2(info.barrier[i].scale.x, info.barrier[i].scale.y);
+                    objB.SetActive(true);
                 }
                 for(int i = 0; i < countCoin; ++i)
                 {
                     objC = MngPlay.mng.pool.GetCoin();
                     objC.transform.position = new Vector3(info.coin[i].position.x, localInfinite + info.coin[i].position.y, 0);
+                    objC.SetActive(true);
                 }
             }
         }
@@ -293,18 +299,20 @@ public class MngLevel : MonoBehaviour {
                 countBarrier = Array.FindIndex (info.barrier, b => (localInfinite + b.position.y) > posCheckZen.position.y);
                 countCoin = Array.FindIndex (info.coin, b => (localInfinite + b.position.y) > posCheckZen.position.y);
                 countBarrier = countBarrier >= 0 ? countBarrier : 0;
-                countCoin = countDestination >= 0 ? countDestination : 0;
+                countCoin = countCoin >= 0 ? countCoin : 0;
                 for(int i = 0; i < countBarrier; ++i)
                 {
                     objB = MngPlay.mng.pool.GetBarrier(info.barrier[i].index).gameObject;
                     objB.transform.position = new Vector3(info.barrier[i].position.x, localInfinite + info.barrier[i].position.y, 0);
                     objB.transform.localEulerAngles = new Vector3(0, 0, info.barrier[i].angle);
                     objB.transform.localScale = new Vector2(info.barrier[i].scale.x, info.barrier[i].scale.y);
+                    objB.SetActive(true);
                 }
                 for(int i = 0; i < countCoin; ++i)
                 {
                     objC = MngPlay.mng.pool.GetCoin();
                     objC.transform.position = new Vector3(info.coin[i].position.x, localInfinite + info.coin[i].position.y, 0);
+                    objC.SetActive(true);
                 }
             }
         }

@@ -91,8 +91,9 @@ public class MngPool : MonoBehaviour
     }
     public GameObject GetItem(int indexItem)
     {
-        // Matching is by name, as with barriers.
-        int index = Array.FindIndex(listItem, l => !l.activeInHierarchy && l.name == indexItem.ToString());
+        // Matching is by name, as with barriers, but by the name a copy of the template gets: a
+        // kind number would also match the colour items that listBarrier holds.
+        int index = Array.FindIndex(listItem, l => !l.activeInHierarchy && l.name == item[indexItem].name + "(Clone)");
         if (index < 0)
             return AddItem(indexItem);
         return listItem[index];

@@ -15,7 +15,9 @@ public class NotificationJoin : MonoBehaviour
     public void Add(string notification)
     {
         this.notification = notification;
-        nickName.text = notification.Split('_')[1];
+        string[] parts = notification.Split('_');
+        // The name runs between the id and the kind, and may hold underscores of its own.
+        nickName.text = string.Join("_", parts, 1, parts.Length - 2);
         gameObject.SetActive(true);
     }
 
@@ -32,7 +34,7 @@ public class NotificationJoin : MonoBehaviour
         clan.infoUser.notification = Array.FindAll(clan.infoUser.notification, n => n != notification);
         clan.UpdateDataUser(clan.infoUser);
         string[] parts = notification.Split('_');
-        App42API.BuildStorageService().FindDocumentByKeyValue(Constants.databaseKey, Constants.collectionUserKey, "id", parts[0] + "_" + parts[2], new UnityFindUserNotification());
+        App42API.BuildStorageService().FindDocumentByKeyValue(Constants.databaseKey, Constants.collectionUserKey, "id", parts[0] + "_" + parts[parts.Length - 1], new UnityFindUserNotification());
         gameObject.SetActive(false);
     }
 }

@@ -46,11 +46,15 @@ public class UnityCheckClansExist : App42CallBack
 	}
 	
 	/// <summary>
-	/// Creation continues from this path: any failure, not only a missing clan, goes on to create
-	/// the avatar.
+	/// Creation continues from this path when no clan has the name; any other failure ends it and
+	/// hides loading.
 	/// </summary>
 	public void OnException (Exception e)
 	{
+		if (!(e is App42NotFoundException)) {
+			MngHome.mng.home.loadingClan.SetActive (false);
+			return;
+		}
 		MngHome.mng.clan.SetAvataClan (MngHome.mng.home.nameCreateClan.text); 
 	}
 }
@@ -70,12 +74,14 @@ public class UnityCheckUserExist : App42CallBack
 	}
 	
 	/// <summary>
-	/// With no stored profile, or on any error, a new InfoUser is built from the login data. Its
-	/// avatar URL depends on fb.
+	/// With no stored profile a new InfoUser is built from the login data. Its avatar URL depends on
+	/// fb. Any other failure leaves the stored profile alone.
 	/// </summary>
 	public void OnException (Exception e)
 	{
 		MngHome.mng.clan.isLoadData = false;
+		if (!(e is App42NotFoundException))
+			return;
 		MngHome.mng.clan.infoUser=new InfoUser();
 		MngHome.mng.clan.infoUser.id=MngHome.mng.login.idType;
 		MngHome.mng.clan.infoUser.nickName=MngHome.mng.login.nickName;
@@ -111,6 +117,7 @@ public class UnityCreateAvataClan : App42CallBack
 	
 	public void OnException (Exception e)
 	{
+		MngHome.mng.home.loadingClan.SetActive(false);
 	}
 }
 

@@ -51,6 +51,8 @@ public class UnityGetClans : App42CallBack
                 break;
             }
         }
+        // Ten clans fill every row, so no hidden row ends the pass above.
+        MngHome.mng.home.loadingClan.SetActive(false);
     }
 
     public void OnException(Exception e)

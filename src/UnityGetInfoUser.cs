@@ -45,5 +45,6 @@ public class UnityGetInfoUser : App42CallBack
 
     public void OnException(Exception e)
     {
+        MngHome.mng.clan.isLoadData = false;
     }
 }

@@ -47,9 +47,12 @@ public class UnityGetRankAll : App42CallBack
                 break;
             }
         }
+        // A hundred players fill every row, so no hidden row ends the pass above.
+        MngHome.mng.home.loadingRank.SetActive(false);
     }
 
     public void OnException(Exception e)
     {
+        MngHome.mng.home.loadingRank.SetActive(false);
     }
 }

@@ -49,10 +49,13 @@ public class UnitySearchClan : App42CallBack
                 break;
             }
         }
+        // A hundred clans fill every row, so no hidden row ends the pass above.
+        MngHome.mng.home.loadingClan.SetActive(false);
     }
 
     public void OnException(Exception e)
     {
         Debug.Log(e);
+        MngHome.mng.home.loadingClan.SetActive(false);
     }
 }

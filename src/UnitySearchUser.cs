@@ -50,10 +50,13 @@ public class UnitySearchUser : App42CallBack
                 break;
             }
         }
+        // A hundred players fill every row, so no hidden row ends the pass above.
+        MngHome.mng.home.loadingRank.SetActive(false);
     }
 
     public void OnException(Exception e)
     {
         Debug.Log(e);
+        MngHome.mng.home.loadingRank.SetActive(false);
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's PlayerPrefs (a file under persistentDataPath), JsonUtility (public and [SerializeField]
-// fields of [Serializable] classes), Resources (text files beside the game's assembly) and WWW (file:// only;
-// there is no network here, so any other address answers a blank placeholder texture).
+// fields of [Serializable] classes), Resources (text files beside the game's assembly) and WWW (file:// only, with an
+// error where the file is missing; there is no network here, so any other address answers a blank placeholder texture).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -154,10 +154,11 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : IEnumerator
+    public class WWW : IEnumerator, IDisposable
     {
         public string url { get; }
         public Texture2D texture { get; }
+        public string error { get; }
         public bool isDone => true;
 
         public WWW(string url)
@@ -165,7 +166,10 @@ namespace UnityEngine
             this.url = url;
             texture = new Texture2D(1, 1) { name = url };
             if (url.StartsWith("file://") && File.Exists(url.Substring(7))) texture.bytes = File.ReadAllBytes(url.Substring(7));
+            else if (url.StartsWith("file://")) error = "Couldn't open file " + url.Substring(7);
         }
+
+        public void Dispose() { }
 
         object IEnumerator.Current => null;
         bool IEnumerator.MoveNext() => false;

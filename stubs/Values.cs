@@ -151,7 +151,8 @@ namespace UnityEngine
         static Touch finger;
         public static int touchCount { get; private set; }
         public static Vector3 acceleration { get; set; }
-        public static Touch GetTouch(int index) => finger;
+        /// <summary>As in Unity, a touch that is not on the screen can't be read.</summary>
+        public static Touch GetTouch(int index) => index < touchCount ? finger : throw new ArgumentException("Index out of bounds.");
 
         /// <summary>The host puts a finger on the screen at pixel x, y.</summary>
         public static void Press(float x, float y)

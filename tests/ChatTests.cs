@@ -31,7 +31,7 @@ public class ChatTests
     {
         var game = new Game("1001 Ann");
         game.Do("press Home.LoginFb").Wait(1);
-        bob = new Player("1002_Bob_f");
+        bob = new Player("1002_Bob_Lee_f");
         return game;
     }
 
@@ -58,7 +58,7 @@ public class ChatTests
         bob.client.SendChat("hello");
         game.Wait(0.1f);
         ElementChat bubble = Bubbles(game).Single();
-        Assert.Equal("1002_Bob_f", bubble.sender);
+        Assert.Equal("1002_Bob_Lee_f", bubble.sender);
         Assert.Equal("http://graph.facebook.com/1002/picture", bubble.avata.sprite.name);
         Assert.Equal("1", game.Text("Home.countMessageChat.text"));
     }
@@ -87,19 +87,22 @@ public class ChatTests
         Assert.Equal("look \n<u>https://example.org</u>\nnow", bubble.text.text);
         int n = Array.IndexOf(Engine.All().SelectMany(g => g.GetComponents<ElementChat>()).ToArray(), bubble) + 1;
         Assert.Contains("open URL: https://example.org", game.Said("press ElementChat#" + n + ".fream.Button.onClick.Invoke"));
+        bob.client.SendChat("HTTP://EXAMPLE.ORG");
+        game.Wait(0.1f);
+        Assert.Equal("<u>HTTP://EXAMPLE.ORG</u>", Bubbles(game).Last().text.text);
     }
 
     [Fact]
     public void BothHistoriesAreBackAfterARun()
     {
         Game game = SignedIn(out Player bob);
-        bob.client.SendChat("world news");
+        bob.client.SendChat("world news at HTTPS://example.org");
         bob.client.sendPrivateChat("1001_Ann_f", "clan news");
         game.Run(0).Wait(1);
         bob.client.SendChat("during the run");
         game.Do("press MngUI.Home").Wait(0.2f);
         string[] texts = Bubbles(game).Select(b => b.text.text).ToArray();
-        Assert.Equal(new[] { "world news", "during the run", "clan news" }, texts);
-        Assert.All(Bubbles(game), b => Assert.Equal("1002_Bob_f", b.sender));
+        Assert.Equal(new[] { "world news at \n<u>HTTPS://example.org</u>", "during the run", "clan news" }, texts);
+        Assert.All(Bubbles(game), b => Assert.Equal("1002_Bob_Lee_f", b.sender));
     }
 }

@@ -37,26 +37,27 @@ public class ClanTests
     {
         Game game = AnnCreatesClimbers();
         Assert.Equal("Success!", game.Text("Home.messageText.text"));
-        As(game, "1002 Bob").Do("press Home.Clan", "set Home.keySearchClan.text climb", "press Home.SearchClan");
+        As(game, "1002 Bob_Lee").Do("press Home.Clan", "set Home.keySearchClan.text climb", "press Home.SearchClan");
         Assert.Equal("Climbers", game.Text("ElementClan#1.nameClan.text"));
         game.Do("press ElementClan#1.Join");
         As(game, "1001 Ann").Do("press Home.Warning");
-        Assert.Equal("Bob", game.Text("NotificationJoin#2.nickName.text"));
+        Assert.Equal("Bob_Lee", game.Text("NotificationJoin#2.nickName.text"));
         game.Do("press NotificationJoin#2.Accept");
-        Assert.Equal(new[] { "1001_Ann_f", "1002_Bob_f" }, MngHome.mng.clan.infoClans.member);
+        Assert.Equal(new[] { "1001_Ann_f", "1002_Bob_Lee_f" }, MngHome.mng.clan.infoClans.member);
         Assert.Empty(MngHome.mng.clan.infoUser.notification);
 
         var bob = new WarpClient();
         var listener = new Listener();
         bob.AddNotificationListener(listener);
-        bob.Connect("1002_Bob_f");
+        bob.Connect("1002_Bob_Lee_f");
         game.Do("set Home.textChatClan.text hello clan", "press Home.SendClan");
         bob.Update();
         Assert.Equal(new[] { "1001_Ann_f: hello clan" }, listener.heard);
 
-        As(game, "1002 Bob");
+        As(game, "1002 Bob_Lee").Do("press Home.Clan");
         Assert.Equal("1001_f", MngHome.mng.clan.infoUser.idClan);
         Assert.Equal("Climbers", MngHome.mng.clan.infoClans.name);
+        Assert.Contains(Engine.All(), g => g.activeSelf && g.GetComponent<UnityEngine.UI.Text>()?.text == "2. Bob_Lee");
     }
 
     [Fact]
@@ -117,13 +118,16 @@ public class ClanTests
     [Fact]
     public void TheRankingListsPlayersByXpBestFirst()
     {
-        var game = new Game("1002 Bob");
+        var game = new Game("1002 Bob").Do("press Home.Rank");
+        Assert.False((bool)game.Get("Home.loadingRank.activeSelf"));
         game.Do("press Home.LoginFb").Wait(1);
         As(game, "1001 Ann").Run(0).Wait(14).Do("press MngUI.Home").Wait(0.2f).Do("press Home.Rank");
         Assert.Equal(new[] { "Ann", "Bob" }, new[] { game.Text("ElementRank#1.nickName.text"), game.Text("ElementRank#2.nickName.text") });
         Assert.Equal("58 Xp", game.Text("ElementRank#1.xp.text"));
         Assert.False((bool)game.Get("ElementRank#3.gameObject.activeSelf"));
         Assert.Equal(3.5f * 110, ((Vector2)game.Get("Home.contentRank.sizeDelta")).y);
+        game.Do("set Home.keySearchFriend.text zoe", "press Home.SearchFriend");
+        Assert.False((bool)game.Get("Home.loadingRank.activeSelf"));
     }
 
     [Fact]
@@ -144,5 +148,8 @@ public class ClanTests
         Assert.False(MngHome.mng.clan.checkSearch);
         game.Do("set Home.keySearchClan.text ", "press Home.SearchClan");
         Assert.Equal("Keyword search is empty!", game.Text("Home.messageText.text"));
+        Assert.False((bool)game.Get("Home.loadingClan.activeSelf"));
+        game.Do("set Home.keySearchClan.text zoe", "press Home.SearchClan");
+        Assert.False((bool)game.Get("Home.loadingClan.activeSelf"));
     }
 }

@@ -47,7 +47,8 @@ public class RunTests
         game.Run(0);
         Assert.Equal("Tutorial", game.Text("MngUI.levelBegin.text"));
         Assert.False((bool)game.Get("MngUI.boosters.0.transform.parent.gameObject.activeSelf"));
-        game.Wait(2).Do("touch 540 300", "press Character.TapDown", "touch 100 300").Wait(0.1f);
+        game.Wait(2).Do("touch 540 300", "press Character.TapDown", "touch 450 300").Wait(0.1f).Do("press Character.TapUp", "touch up").Wait(0.2f);
+        game.Do("touch 540 300", "press Character.TapDown", "touch 100 300").Wait(0.1f);
         Assert.Equal("TutorialSwipeRight", game.Text("MngUI.animUI.currentState"));
         Assert.True(((Vector3)game.Get("Follow.transform.position")).y > 1);
         game.Do("touch 600 300").Wait(0.2f);
@@ -89,6 +90,23 @@ public class RunTests
     }
 
     [Fact]
+    public void AShieldPickedUpWhileTheLastOneFadesLastsItsFullTimeAndThePoolReusesThePickup()
+    {
+        Game game = Begun();
+        var pool = (MngPool)game.Get("MngPlay.mng.pool");
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject shield = pool.GetItem(0);
+            shield.transform.position = ((Character)game.Get("MngPlay.mng.ui.character")).transform.position;
+            shield.SetActive(true);
+            game.Wait(i == 0 ? 3.5f : 0.6f);
+        }
+        Assert.Single(Engine.All(), g => g.name == "Shield(Clone)");
+        game.Do("touch 540 300", "press Character.TapDown", "touch 886 300").Wait(2);
+        Assert.True((bool)game.Get("Character.gameObject.activeSelf"));
+    }
+
+    [Fact]
     public void ACollisionEffectIsFreedOffScreenSoAShieldAbsorbsMoreThanFiveBarriers()
     {
         Game game = Begun(2).Do("touch 540 300", "press Character.TapDown");
@@ -108,10 +126,11 @@ public class RunTests
     [Fact]
     public void ABoostPassesBarriersAndEndsInAShortShield()
     {
-        Game game = Begun().Do("press Character.Accelerated", "touch 540 300", "press Character.TapDown", "touch 886 300").Wait(0.2f);
+        Game game = Begun().Do("press Character.ShieldBig 2.5", "press Character.Accelerated", "touch 540 300", "press Character.TapDown", "touch 886 300").Wait(0.2f);
         Assert.Equal(11, (int)game.Get("Character.gameObject.layer"));
         game.Wait(3.3f);
         Assert.Equal(8, (int)game.Get("Character.gameObject.layer"));
+        game.Wait(1.2f);
         Assert.True((bool)game.Get("Character.gameObject.activeSelf"));
     }
 
