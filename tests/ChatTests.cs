@@ -31,7 +31,7 @@ public class ChatTests
     {
         var game = new Game("1001 Ann");
         game.Do("press Home.LoginFb").Wait(1);
-        bob = new Player("1002_Bob_Lee_f");
+        bob = new Player("1002_Bob_f");
         return game;
     }
 
@@ -58,7 +58,7 @@ public class ChatTests
         bob.client.SendChat("hello");
         game.Wait(0.1f);
         ElementChat bubble = Bubbles(game).Single();
-        Assert.Equal("1002_Bob_Lee_f", bubble.sender);
+        Assert.Equal("1002_Bob_f", bubble.sender);
         Assert.Equal("http://graph.facebook.com/1002/picture", bubble.avata.sprite.name);
         Assert.Equal("1", game.Text("Home.countMessageChat.text"));
     }
@@ -103,6 +103,6 @@ public class ChatTests
         game.Do("press MngUI.Home").Wait(0.2f);
         string[] texts = Bubbles(game).Select(b => b.text.text).ToArray();
         Assert.Equal(new[] { "world news at \n<u>HTTPS://example.org</u>", "during the run", "clan news" }, texts);
-        Assert.All(Bubbles(game), b => Assert.Equal("1002_Bob_Lee_f", b.sender));
+        Assert.All(Bubbles(game), b => Assert.Equal("1002_Bob_f", b.sender));
     }
 }
