@@ -32,7 +32,7 @@ public class Booster : MonoBehaviour
             MngHome.mng.clan.infoUser.coin -= price;
             MngHome.mng.clan.UpdateDataUser(MngHome.mng.clan.infoUser);
         }
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         button.sprite = img.sprite;
         button.gameObject.SetActive(true);
         gameObject.SetActive(false);

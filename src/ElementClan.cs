@@ -57,7 +57,7 @@ public class ElementClan : MonoBehaviour
 
     public void Join()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if (MngHome.mng.login.type == TypeLogin.none)
         {
             MngHome.mng.home.ShowMessage("You need to login!", new Vector2(-184, 195));

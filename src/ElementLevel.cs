@@ -29,7 +29,7 @@ public class ElementLevel : MonoBehaviour
     {
         if (!IsLocked())
         {
-            MngHome.mng.sound.PlaySoundOneShot(0);
+            MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
             MngLevel.indexLevel = index;
             Loading.loading.LoadScene("Gameplay");
         }

@@ -310,7 +310,7 @@ public class Home : MonoBehaviour {
     [HideInInspector]
     public string typeClanValue = "Public";
     public void PreTypeClan() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // The two-value selector is driven by animator state names: states New State, 2 and 3 mean
         // Public is showing, so stepping moves to Private.
         if(typeClan.GetCurrentAnimatorStateInfo(0).IsName("New State") || typeClan.GetCurrentAnimatorStateInfo(0).IsName("2") || typeClan.GetCurrentAnimatorStateInfo(0).IsName("3")) {
@@ -324,7 +324,7 @@ public class Home : MonoBehaviour {
     }
 
     public void NextTypeClan() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(typeClan.GetCurrentAnimatorStateInfo(0).IsName("New State") || typeClan.GetCurrentAnimatorStateInfo(0).IsName("3") || typeClan.GetCurrentAnimatorStateInfo(0).IsName("2")) {
             typeClanValue = "Private";
             typeClan.Play("4");
@@ -338,7 +338,7 @@ public class Home : MonoBehaviour {
     [HideInInspector]
     public string minimumTrophiesValue = "Bronze";
     public void PreMinimumTrophies() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // Four values cycle by animator state name. Pre steps backward (Bronze, Diamond, Gold,
         // Silver, Bronze) and Next steps forward (Bronze, Silver, Gold, Diamond, Bronze). New
         // State counts as Bronze.
@@ -361,7 +361,7 @@ public class Home : MonoBehaviour {
     }
 
     public void NextMinimumTrophies() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(minimumTrophies.GetCurrentAnimatorStateInfo(0).IsName("New State") || minimumTrophies.GetCurrentAnimatorStateInfo(0).IsName("4") || minimumTrophies.GetCurrentAnimatorStateInfo(0).IsName("8")) {
             minimumTrophies.Play("1");
             minimumTrophiesValue = "Silver";
@@ -381,12 +381,12 @@ public class Home : MonoBehaviour {
     }
 
     public void QuitMesseage() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         message.SetActive(false);
     }
 
     public void SearchFriend() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(keySearchFriend.text != string.Empty) {
             loadingRank.SetActive(true);
             MngHome.mng.clan.SearchUser(keySearchFriend.text);
@@ -397,7 +397,7 @@ public class Home : MonoBehaviour {
     }
 
     public void SearchClan() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(keySearchClan.text != string.Empty) {
             loadingClan.SetActive(true);
             MngHome.mng.clan.SearchClan(keySearchClan.text);
@@ -408,9 +408,9 @@ public class Home : MonoBehaviour {
     }
 
     public void CreateGroup() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
-        // Login type 0 is a guest, and guests cannot create a clan.
-        if((int)MngHome.mng.login.type != 0) {
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
+        // A guest, with no login, cannot create a clan.
+        if(MngHome.mng.login.type != TypeLogin.none) {
             tableJoinClan.SetActive(false);
             tableCreateClan.SetActive(true);
         }
@@ -430,13 +430,13 @@ public class Home : MonoBehaviour {
     }
 
     public void JoinClan() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         tableJoinClan.SetActive(true);
         tableCreateClan.SetActive(false);
     }
 
     public void CreateClan() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // Only the name is checked; the other create fields are read inside SetClan.
         if(nameCreateClan.text != string.Empty) {
             loadingClan.SetActive(true);
@@ -449,7 +449,7 @@ public class Home : MonoBehaviour {
 
     //Mode level
     public void Mode() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(profile.GetCurrentAnimatorStateInfo(0).IsName("MoreCoin")) {
             profile.Play("ExitMoreCoin");
         }
@@ -470,7 +470,7 @@ public class Home : MonoBehaviour {
     }
 
     public void ExitMode() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // modePre -1 is chat mode. Otherwise index / 2 picks the group: 0 and 1 are level, 2 and 3
         // are endless.
         if(modePre == -1) {
@@ -488,7 +488,7 @@ public class Home : MonoBehaviour {
 
     //Mode Shop
     public void Shop() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         exitName = string.Empty;
         // The shop opening animation depends on the screen it starts from, so it uses the same
         // modePre grouping as ExitMode.
@@ -507,7 +507,7 @@ public class Home : MonoBehaviour {
 
     //Mode Login
     public void Login() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // A second press while the Login state is playing closes the panel instead of reopening
         // it.
         if(!anim.GetCurrentAnimatorStateInfo(0).IsName("Login")) {
@@ -537,7 +537,7 @@ public class Home : MonoBehaviour {
     }
 
     public void LoginFb() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // If the Facebook login call throws, the SDK is initialised and the login is tried again
         // after 0.5 s.
         try {
@@ -554,7 +554,7 @@ public class Home : MonoBehaviour {
     }
 
     public void LoginTwitter() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // The Twitter fallback retries straight after Init, with no delay.
         try {
             MngHome.mng.login.twitter.Login();
@@ -567,7 +567,7 @@ public class Home : MonoBehaviour {
 
     //Mode rank
     public void Rank() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(profile.GetCurrentAnimatorStateInfo(0).IsName("MoreCoin")) {
             profile.Play("ExitMoreCoin");
         }
@@ -590,7 +590,7 @@ public class Home : MonoBehaviour {
         if(profile.GetCurrentAnimatorStateInfo(0).IsName("MoreCoin")) {
             profile.Play("ExitMoreCoin");
         }
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // While clan data is still loading, the panel is filled by WaitLoadData once loading ends.
         // Otherwise it is filled now.
         if(!MngHome.mng.clan.isLoadData) {
@@ -646,7 +646,7 @@ public class Home : MonoBehaviour {
     }
 
     public void ExitRankToHome() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // While search results are shown, the first exit only restores the full ranking. A second
         // exit closes the panel.
         if(!MngHome.mng.rank.checkSearch) {
@@ -659,7 +659,7 @@ public class Home : MonoBehaviour {
     }
 
     public void ExitWatchMember() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // With no clan, leaving the member view goes back to the clan list. The loading overlay is
         // hidden again by WaitLoading after 0.5 s.
         if(MngHome.mng.clan.infoUser.idClan == string.Empty) {
@@ -705,7 +705,7 @@ public class Home : MonoBehaviour {
     }
 
     public void ExitClans() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // As in ExitRankToHome, search results are cleared before the clan panel itself closes.
         if(!MngHome.mng.clan.checkSearch) {
             anim.SetBool("Rank", false);
@@ -717,7 +717,7 @@ public class Home : MonoBehaviour {
     }
 
     public void Share() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(MngHome.mng.login.type == TypeLogin.facebook) {
             MngHome.mng.login.fb.ShareLink();
         }
@@ -730,7 +730,7 @@ public class Home : MonoBehaviour {
     }
 
     public void Invite() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(MngHome.mng.login.type == TypeLogin.facebook) {
             MngHome.mng.login.fb.Invite();
         }
@@ -742,7 +742,7 @@ public class Home : MonoBehaviour {
     //Chat
     //World
     public void ChatWorld() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(MngHome.mng.login.type != TypeLogin.none) {
             worldChatObj.SetActive(true);
             clanChatObj.SetActive(false);
@@ -754,7 +754,7 @@ public class Home : MonoBehaviour {
 
     //Clan
     public void ChatClan() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(MngHome.mng.login.type != TypeLogin.none) {
             worldChatObj.SetActive(false);
             clanChatObj.SetActive(true);
@@ -765,7 +765,7 @@ public class Home : MonoBehaviour {
     }
 
     public void SendClan() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(MngHome.mng.login.type != TypeLogin.none) {
             if(textChatClan.text != string.Empty) {
                 iconChatClan.SetActive(false);
@@ -842,7 +842,7 @@ public class Home : MonoBehaviour {
     }
 
     public void SendWorld() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(MngHome.mng.login.type != TypeLogin.none) {
             if(textChatWorld.text != string.Empty) {
                 iconChatWorld.SetActive(false);
@@ -907,7 +907,7 @@ public class Home : MonoBehaviour {
 
     //Icon
     public void IncreaseIconClan() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(!iconChatClan.activeInHierarchy) {
             iconChatClan.SetActive(true);
         }
@@ -923,7 +923,7 @@ public class Home : MonoBehaviour {
     }
 
     public void IncreaseIconWorld() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(!iconChatWorld.activeInHierarchy) {
             iconChatWorld.SetActive(true);
         }
@@ -938,7 +938,7 @@ public class Home : MonoBehaviour {
 
     //Mode
     public void SelectMode(int index) {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // Mode buttons 0 to 3: index / 2 chooses level (0) or endless (1), and index % 2 chooses
         // tilt. Index 3, for example, is endless with tilt.
         if(modePre != -1) {
@@ -990,7 +990,7 @@ public class Home : MonoBehaviour {
     }
 
     public void ChatMode() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // ChatMode expects modePre to be 0 to 3 here, since it indexes modeButton with it.
         modeButton[modePre].sprite = spModeOff[modePre];
         if(modePre / 2 == 0) {
@@ -1006,7 +1006,7 @@ public class Home : MonoBehaviour {
 
     //Setting
     public void Setting() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         anim.Play("Setting");
         if(MngHome.mng.login.type == TypeLogin.none) {
             logout.color = new Color(1, 1, 1, 0.4f);
@@ -1020,13 +1020,13 @@ public class Home : MonoBehaviour {
     }
 
     public void ExitSetting() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         anim.Play("ExitSetting");
     }
 
     //Shop
     public void ExitShop() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(profile.GetCurrentAnimatorStateInfo(0).IsName("MoreCoin")) {
             profile.Play("ExitMoreCoin");
         }
@@ -1044,7 +1044,7 @@ public class Home : MonoBehaviour {
     }
 
     public void Logout() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         MngHome.mng.login.Logout();
         MngHome.mng.home.avata.sprite = avataDefaut;
         MngHome.mng.home.nickName.text = "Your Name";
@@ -1058,7 +1058,7 @@ public class Home : MonoBehaviour {
     }
 
     public void Warning() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(!notificationObj.activeInHierarchy) {
             notificationObj.SetActive(true);
             local = -11f;
@@ -1099,13 +1099,13 @@ public class Home : MonoBehaviour {
     }
 
     public void Rate() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         popupRate.SetActive(true);
         enjoying.SetActive(true);
     }
 
     public void Skill() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(!skillObj.activeInHierarchy) {
             anim.Play("Skill");
             skill.sprite = spSkill[1];
@@ -1114,7 +1114,7 @@ public class Home : MonoBehaviour {
     }
 
     public void Upgrade() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(!upgradeObj.activeInHierarchy) {
             anim.Play("Upgrade");
             skill.sprite = spSkill[0];
@@ -1123,7 +1123,7 @@ public class Home : MonoBehaviour {
     }
 
     public void Profile() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         if(MngHome.mng.login.type != TypeLogin.none) {
             coinProfile.text = NumberToString.ToString(MngHome.mng.clan.infoUser.coin);
             nickNameProfile.text = MngHome.mng.clan.infoUser.nickName;
@@ -1186,7 +1186,7 @@ public class Home : MonoBehaviour {
     }
 
     public void MoreCoin() {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         profile.Play("MoreCoin");
     }
 

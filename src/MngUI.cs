@@ -705,7 +705,7 @@ public class MngUI : MonoBehaviour
 
     public void ExitRank()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // Sets timeScale back to 1 when the rank pop-up closes.
         Time.timeScale = 1;
         animRank.gameObject.SetActive(false);
@@ -713,20 +713,20 @@ public class MngUI : MonoBehaviour
 
     public void Home()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         Loading.loading.LoadScene("Home");
     }
 
     public void Rate()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         popupRate.SetActive(true);
         enjoying.SetActive(true);
     }
 
     public void Share()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // Clears any pending coin reward so sharing from here pays nothing.
         coinReward = 0;
         if (MngHome.mng.login.type == TypeLogin.facebook)
@@ -745,7 +745,7 @@ public class MngUI : MonoBehaviour
 
     public void Next()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         // Advances the level before reloading so the Gameplay scene's Awake reads the new index.
         MngLevel.indexLevel++;
         Loading.loading.LoadScene("Gameplay");
@@ -757,7 +757,7 @@ public class MngUI : MonoBehaviour
         // the continue ad.
         if (!tapToContine)
         {
-            MngHome.mng.sound.PlaySoundOneShot(0);
+            MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
             Loading.loading.LoadScene("Gameplay");
         }
     }
@@ -771,7 +771,7 @@ public class MngUI : MonoBehaviour
         // ad.
         if (checkEnd)
         {
-            MngHome.mng.sound.PlaySoundOneShot(0);
+            MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
             checkContinue = true;
             MngHome.mng.ads.ShowAd(true, 3);
         }
@@ -780,21 +780,21 @@ public class MngUI : MonoBehaviour
             if (!tapToContine)
             {
                 tapToContine = true;
-                MngHome.mng.sound.PlaySoundOneShot(0);
+                MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
             }
         }
     }
 
     public void ExitToMode()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         MngHome.mng.ExitToMode();
         Loading.loading.LoadScene("Home");
     }
 
     public void Upgrade()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         MngPlay.mng.logic.upgrade.gameObject.SetActive(true);
         MngPlay.mng.logic.upgrade.anim.Play("Upgrade");
         if (MngHome.mng.login.type == TypeLogin.none)
@@ -809,64 +809,64 @@ public class MngUI : MonoBehaviour
 
     public void MoreCoin()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         animMoreCoin.gameObject.SetActive(true);
         animMoreCoin.Play("MoreCoin");
     }
     public void ExitMoreCoin()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         animMoreCoin.Play("ExitMoreCoin");
     }
 
     public void SkipLevel()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
 
         MngHome.mng.ads.ShowAd(true, 0);
     }
 
     public void RewardItem()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         MngHome.mng.ads.ShowAd(true, 2);
     }
 
     public void Buy099()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         MngHome.mng.purchaser.Buy099();
     }
     public void Buy299()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         MngHome.mng.purchaser.Buy299();
     }
     public void Buy499()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         MngHome.mng.purchaser.Buy499();
     }
     public void Buy899()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         MngHome.mng.purchaser.Buy999();
     }
     public void Buy2499()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         MngHome.mng.purchaser.Buy2499();
     }
 
     public void RewardCoin()
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         MngHome.mng.ads.ShowAd(true, 4);
     }
 
     public void LoadLink(string url)
     {
-        MngHome.mng.sound.PlaySoundOneShot(0);
+        MngHome.mng.sound.PlaySoundOneShot((int)SoundHome.SOUNDHOME.BUTTON);
         MngHome.mng.webView.LoadUrl(url);
     }
 
