@@ -37,21 +37,21 @@ public class Follow : MonoBehaviour {
             // The destination array must be non-empty: its last entry is the finish line the
             // camera stops at.
             iTween.MoveTo (gameObject, iTween.Hash (
-                Key.position, new Vector3 (transform.position.x, MngPlay.mng.level.info.destination [MngPlay.mng.level.info.destination.Length - 1].position.y, -10),
-                Key.speed, speed,
-                Key.easetype, iTween.EaseType.linear,
-                Key.oncomplete, "EndLevel",
-                Key.oncompletetarget, this.gameObject
+                "position", new Vector3 (transform.position.x, MngPlay.mng.level.info.destination [MngPlay.mng.level.info.destination.Length - 1].position.y, -10),
+                "speed", speed,
+                "easetype", iTween.EaseType.linear,
+                "oncomplete", "EndLevel",
+                "oncompletetarget", this.gameObject
             ));
         } else {
             // Endless has no finish, so each leg aims 1000 units up and EndInfinite chains the
             // next one.
             iTween.MoveTo (gameObject, iTween.Hash (
-                Key.position, new Vector3 (transform.position.x, transform.position.y + 1000f, -10),
-                Key.speed, speed,
-                Key.easetype, iTween.EaseType.linear,
-                Key.oncomplete, "EndInfinite",
-                Key.oncompletetarget, this.gameObject
+                "position", new Vector3 (transform.position.x, transform.position.y + 1000f, -10),
+                "speed", speed,
+                "easetype", iTween.EaseType.linear,
+                "oncomplete", "EndInfinite",
+                "oncompletetarget", this.gameObject
             ));
         }
     }
@@ -60,21 +60,21 @@ public class Follow : MonoBehaviour {
         // applies from the current spot.
         iTween.Stop (this.gameObject);
         iTween.MoveTo (gameObject, iTween.Hash (
-            Key.position, new Vector3 (transform.position.x, MngPlay.mng.level.info.destination [MngPlay.mng.level.info.destination.Length - 1].position.y, -10),
-            Key.speed, speed,
-            Key.easetype, iTween.EaseType.linear,
-            Key.oncomplete, "EndLevel",
-            Key.oncompletetarget, this.gameObject
+            "position", new Vector3 (transform.position.x, MngPlay.mng.level.info.destination [MngPlay.mng.level.info.destination.Length - 1].position.y, -10),
+            "speed", speed,
+            "easetype", iTween.EaseType.linear,
+            "oncomplete", "EndLevel",
+            "oncompletetarget", this.gameObject
         ));
     }
     public void BoostInfinite (float speed) {
         iTween.Stop (this.gameObject);
         iTween.MoveTo (gameObject, iTween.Hash (
-            Key.position, new Vector3 (transform.position.x, transform.position.y + 1000f, -10),
-            Key.speed, speed,
-            Key.easetype, iTween.EaseType.linear,
-            Key.oncomplete, "EndInfinite",
-            Key.oncompletetarget, this.gameObject
+            "position", new Vector3 (transform.position.x, transform.position.y + 1000f, -10),
+            "speed", speed,
+            "easetype", iTween.EaseType.linear,
+            "oncomplete", "EndInfinite",
+            "oncompletetarget", this.gameObject
         ));
     }
     /// <summary>
@@ -83,21 +83,21 @@ public class Follow : MonoBehaviour {
     public void EndBoostLevel () {
         iTween.Stop (this.gameObject);
         iTween.MoveTo (gameObject, iTween.Hash (
-            Key.position, new Vector3 (transform.position.x, MngPlay.mng.level.info.destination [MngPlay.mng.level.info.destination.Length - 1].position.y, -10),
-            Key.speed, speed,
-            Key.easetype, iTween.EaseType.linear,
-            Key.oncomplete, "EndLevel",
-            Key.oncompletetarget, this.gameObject
+            "position", new Vector3 (transform.position.x, MngPlay.mng.level.info.destination [MngPlay.mng.level.info.destination.Length - 1].position.y, -10),
+            "speed", speed,
+            "easetype", iTween.EaseType.linear,
+            "oncomplete", "EndLevel",
+            "oncompletetarget", this.gameObject
         ));
     }
     public void EndBoostInfinite () {
         iTween.Stop (this.gameObject);
         iTween.MoveTo (gameObject, iTween.Hash (
-            Key.position, new Vector3 (transform.position.x, transform.position.y + 1000f, -10),
-            Key.speed, speed,
-            Key.easetype, iTween.EaseType.linear,
-            Key.oncomplete, "EndInfinite",
-            Key.oncompletetarget, this.gameObject
+            "position", new Vector3 (transform.position.x, transform.position.y + 1000f, -10),
+            "speed", speed,
+            "easetype", iTween.EaseType.linear,
+            "oncomplete", "EndInfinite",
+            "oncompletetarget", this.gameObject
         ));
     }
     /// <summary>
@@ -112,11 +112,11 @@ public class Follow : MonoBehaviour {
     /// </summary>
     void EndInfinite () {
         iTween.MoveTo (gameObject, iTween.Hash (
-            Key.position, new Vector3 (transform.position.x, transform.position.y + 1000f, -10),
-            Key.speed, speed,
-            Key.easetype, iTween.EaseType.linear,
-            Key.oncomplete, "EndInfinite",
-            Key.oncompletetarget, this.gameObject
+            "position", new Vector3 (transform.position.x, transform.position.y + 1000f, -10),
+            "speed", speed,
+            "easetype", iTween.EaseType.linear,
+            "oncomplete", "EndInfinite",
+            "oncompletetarget", this.gameObject
         ));
     }
     void Update () {

@@ -297,9 +297,9 @@ public class Home : MonoBehaviour {
                 symbol[i].color = new Color(1, 1, 1, 0.5f);
             }
             indexSymbol = index;
-            iTween.MoveTo(selectSymbolCreateClan.gameObject, iTween.Hash(Key.position, new Vector3(symbolCreateClan[index].transform.position.x, selectSymbolCreateClan.position.y,
-    selectSymbolCreateClan.position.z), Key.time, 0.15f, Key.easetype, iTween.EaseType.linear, Key.oncompletetarget, gameObject,
-   Key.oncomplete, "EndSelectSymbol"));
+            iTween.MoveTo(selectSymbolCreateClan.gameObject, iTween.Hash("position", new Vector3(symbolCreateClan[index].transform.position.x, selectSymbolCreateClan.position.y,
+    selectSymbolCreateClan.position.z), "time", 0.15f, "easetype", iTween.EaseType.linear, "oncompletetarget", gameObject,
+   "oncomplete", "EndSelectSymbol"));
         }
     }
 

@@ -3,16 +3,6 @@
 using System.Collections;
 using UnityEngine;
 
-public class Key
-{
-    public const string position = "position";
-    public const string speed = "speed";
-    public const string time = "time";
-    public const string easetype = "easetype";
-    public const string oncomplete = "oncomplete";
-    public const string oncompletetarget = "oncompletetarget";
-}
-
 public class iTween : MonoBehaviour
 {
     public enum EaseType { linear }
@@ -33,11 +23,11 @@ public class iTween : MonoBehaviour
     {
         iTween tween = target.AddComponent<iTween>();
         tween.from = target.transform.position;
-        tween.to = (Vector3)args[Key.position];
+        tween.to = (Vector3)args["position"];
         float distance = (tween.to - tween.from).magnitude;
-        tween.duration = args.ContainsKey(Key.speed) ? distance / System.Convert.ToSingle(args[Key.speed]) : System.Convert.ToSingle(args[Key.time]);
-        tween.oncomplete = args[Key.oncomplete] as string;
-        tween.target = args[Key.oncompletetarget] as GameObject ?? target;
+        tween.duration = args.ContainsKey("speed") ? distance / System.Convert.ToSingle(args["speed"]) : System.Convert.ToSingle(args["time"]);
+        tween.oncomplete = args["oncomplete"] as string;
+        tween.target = args["oncompletetarget"] as GameObject ?? target;
     }
 
     public static void Stop(GameObject target)
