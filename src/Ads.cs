@@ -14,8 +14,7 @@ public class Ads : MonoBehaviour
 
     void Awake()
     {
-        string gameId = gameIDAndroid;
-        Advertisement.Initialize(gameId);
+        Advertisement.Initialize(gameIDAndroid);
     }
 
 

@@ -354,9 +354,7 @@ public class Character : MonoBehaviour
                     MngPlay.mng.ui.tail[i].colorGradient = MngPlay.mng.ui.gradient[MngPlay.mng.ui.indexColor];
                 }
                 MngPlay.mng.ui.bg.color = MngPlay.mng.ui.colorBackGround[MngPlay.mng.ui.indexColor];
-                SpriteRenderer sr = MngPlay.mng.ui.sprScreen;
-                Color cl = MngPlay.mng.ui.colorItem[MngPlay.mng.ui.indexColor];
-                MngPlay.mng.ui.vertical1.color = MngPlay.mng.ui.vertical2.color = sr.color = cl;
+                MngPlay.mng.ui.vertical1.color = MngPlay.mng.ui.vertical2.color = MngPlay.mng.ui.sprScreen.color = MngPlay.mng.ui.colorItem[MngPlay.mng.ui.indexColor];
                 for (int i = 0; i < MngPlay.mng.pool.listBarrier.Length; i++)
                 {
                     for (int j = 0; j < MngPlay.mng.pool.listBarrier[i].spr.Length; j++)
@@ -423,9 +421,7 @@ public class Character : MonoBehaviour
                 }
             }
             MngPlay.mng.ui.bg.color = MngPlay.mng.ui.colorBackGround[MngPlay.mng.ui.indexColor];
-            SpriteRenderer sr = MngPlay.mng.ui.sprScreen;
-            Color cl = MngPlay.mng.ui.colorItem[MngPlay.mng.ui.indexColor];
-            MngPlay.mng.ui.vertical1.color = MngPlay.mng.ui.vertical2.color = sr.color = cl;
+            MngPlay.mng.ui.vertical1.color = MngPlay.mng.ui.vertical2.color = MngPlay.mng.ui.sprScreen.color = MngPlay.mng.ui.colorItem[MngPlay.mng.ui.indexColor];
             this.isShield = true;
             // Restarting the timer means a new shield always lasts a full 3 s from this pickup.
             if (base.IsInvoking("UnShield")) base.CancelInvoke("UnShield");

@@ -13,7 +13,7 @@ public class MngEffect : MonoBehaviour {
         // already holds, all parented here.
         for(int i = 0; i < 5; ++i)
         {
-            GameObject obj = Instantiate(effectCollisionBarier, effectCollisionBarier.transform.position, effectCollisionBarier.transform.rotation)as GameObject;
+            GameObject obj = Instantiate(effectCollisionBarier, effectCollisionBarier.transform.position, effectCollisionBarier.transform.rotation);
             Array.Resize <GameObject> (ref listEffectCollisionBarier, listEffectCollisionBarier.Length + 1);
             listEffectCollisionBarier[listEffectCollisionBarier.Length - 1] = obj;
             obj.transform.SetParent(transform);

@@ -19,7 +19,7 @@ public class MngLogic : MonoBehaviour {
         // Marks the best reached height, but only when replaying the best level in level mode.
         if(MngLevel.infinite == false && MngLevel.indexLevel == Character.bestLevel)
         {
-            objBest = Instantiate(objBest, new Vector3(0, Character.bestInLevel, 0), objBest.transform.rotation)as GameObject;
+            objBest = Instantiate(objBest, new Vector3(0, Character.bestInLevel, 0), objBest.transform.rotation);
         }
     }
 }

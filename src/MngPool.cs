@@ -161,8 +161,7 @@ public class MngPool : MonoBehaviour
         int index = Array.FindIndex(coinEffects, l => !l.gameObject.activeInHierarchy);
         if (index < 0)
         {
-            ParticleSystem a = AddCoinEffect();
-            return a;
+            return AddCoinEffect();
         }
         return coinEffects[index];
     }

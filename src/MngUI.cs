@@ -197,7 +197,7 @@ public class MngUI : MonoBehaviour
     {
         // Adds up to 3 xp in proportion to the share of level coins collected in endless mode.
         // Example: 10 of 20 coins gives (10/20)*3 = 1 after truncation.
-        int xpSection = (int)((MngPlay.mng.level.countCoinInfinite * 1.0f / (float)MngPlay.mng.level.info.coin.Length) * 3.0f); // 3 xp
+        int xpSection = (int)((MngPlay.mng.level.countCoinInfinite * 1.0f / MngPlay.mng.level.info.coin.Length) * 3.0f); // 3 xp
         xpInfinite += xpSection;
 
         // Subtracts what earlier calls already paid out, so a second game over after a continue
@@ -213,7 +213,7 @@ public class MngUI : MonoBehaviour
         {
             // Score is scaled so collecting countCoinTmp coins gives 37.5 xp. Example: 40 of 80
             // gives 18.75, which rounds to 19.
-            MngHome.mng.clan.infoUser.xp += Mathf.RoundToInt((((float)xp) / (float)MngPlay.mng.level.countCoinTmp) * 37.5f) + xpInfinite; //score xp
+            MngHome.mng.clan.infoUser.xp += Mathf.RoundToInt(((float)xp / MngPlay.mng.level.countCoinTmp) * 37.5f) + xpInfinite; //score xp
             MngHome.mng.clan.infoUser.coin += c;
             Vector2 a = MathRank(MngHome.mng.clan.infoUser.xp, MngHome.mng.clan.infoUser.typeRank, MngHome.mng.clan.infoUser.stepRank, true);
             MngHome.mng.clan.infoUser.typeRank = (int)a.x;
@@ -222,7 +222,7 @@ public class MngUI : MonoBehaviour
         }
         else
         {
-            PlayerPrefs.SetInt("Xp", PlayerPrefs.GetInt("Xp") + Mathf.RoundToInt((((float)xp) / (float)MngPlay.mng.level.countCoinTmp) * 37.5f) + xpInfinite); //score xp
+            PlayerPrefs.SetInt("Xp", PlayerPrefs.GetInt("Xp") + Mathf.RoundToInt(((float)xp / MngPlay.mng.level.countCoinTmp) * 37.5f) + xpInfinite); //score xp
             PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + c);
 
             // Rank is read after Xp is written, so it is computed from the new total.
@@ -245,7 +245,7 @@ public class MngUI : MonoBehaviour
         dertCoinContinue = c;
         if (MngHome.mng.login.type != TypeLogin.none)
         {
-            int a = Mathf.RoundToInt((((float)xp) / (float)MngPlay.mng.level.info.coin.Length) * 37.5f); //score xp
+            int a = Mathf.RoundToInt(((float)xp / MngPlay.mng.level.info.coin.Length) * 37.5f); //score xp
             // The level-clear bonus is paid only the first time the newest unlocked level is
             // beaten; replays of older levels skip it.
             if (MngHome.mng.clan.infoUser.levelUnlock == MngLevel.indexLevel)
@@ -259,7 +259,7 @@ public class MngUI : MonoBehaviour
             MngHome.mng.clan.infoUser.coin += c;
 
             //achievement
-            int xpAchievement = Mathf.RoundToInt((((float)(character.score - dertBigCoin)) / (float)MngPlay.mng.level.info.coin.Length) * 37.5f) + tmpXp;
+            int xpAchievement = Mathf.RoundToInt(((float)(character.score - dertBigCoin) / MngPlay.mng.level.info.coin.Length) * 37.5f) + tmpXp;
             // Slot 0 keeps bests for normal levels and slot 1 for tilt levels; endless runs record
             // no achievements.
             if (!MngLevel.infinite && !MngLevel.isTilt)
@@ -285,7 +285,7 @@ public class MngUI : MonoBehaviour
         }
         else
         {
-            int a = Mathf.RoundToInt((((float)xp) / (float)MngPlay.mng.level.info.coin.Length) * 37.5f); //score xp
+            int a = Mathf.RoundToInt(((float)xp / MngPlay.mng.level.info.coin.Length) * 37.5f); //score xp
             if (PlayerPrefs.GetInt("LevelUnlock", 1) == MngLevel.indexLevel)
             {
                 PlayerPrefs.SetInt("LevelUnlock", PlayerPrefs.GetInt("LevelUnlock", 1) + 1);
@@ -299,7 +299,7 @@ public class MngUI : MonoBehaviour
             PlayerPrefs.SetInt("StepRank", (int)rank.y);
 
             //achivement
-            int xpAchievement = Mathf.RoundToInt((((float)(character.score - dertBigCoin)) / (float)MngPlay.mng.level.info.coin.Length) * 37.5f) + tmpXp;
+            int xpAchievement = Mathf.RoundToInt(((float)(character.score - dertBigCoin) / MngPlay.mng.level.info.coin.Length) * 37.5f) + tmpXp;
             if (!MngLevel.infinite && !MngLevel.isTilt)
             {
                 if (PlayerPrefs.GetInt("AchivementCoin0") < character.score)
@@ -617,13 +617,13 @@ public class MngUI : MonoBehaviour
         }
 
         if (!MngLevel.infinite)
-            plusIpGameOver.text = "+" + Mathf.RoundToInt((((float)dertXpContinue) / (float)MngPlay.mng.level.info.coin.Length) * 37.5f) + " Xp";
+            plusIpGameOver.text = "+" + Mathf.RoundToInt(((float)dertXpContinue / MngPlay.mng.level.info.coin.Length) * 37.5f) + " Xp";
         else
             plusIpGameOver.text = "+" + dertXpContinue + " Xp";
 
         // Finds the first threshold at or above the score ratio clamped to 0-1; the label and
         // badge arrays are read with the same index.
-        int index = System.Array.FindIndex<float>(MngPlay.mng.logic.rankLevelValue, l => l >= Mathf.Clamp((float)character.score / (float)MngPlay.mng.level.countCoinTmp, 0, 1));
+        int index = System.Array.FindIndex<float>(MngPlay.mng.logic.rankLevelValue, l => l >= Mathf.Clamp((float)character.score / MngPlay.mng.level.countCoinTmp, 0, 1));
         rankLevelTextGameOver.text = MngPlay.mng.logic.rankLevelString[index];
         rankLevelObjGameOver.SetActive(MngPlay.mng.logic.rankLevelBool[index]);
 
@@ -676,9 +676,9 @@ public class MngUI : MonoBehaviour
         PlayerPrefs.SetFloat("PercentRank" + MngHome.mng.login.type.ToString(), percent);
 
         // Shows the xp paid this run plus any first-clear bonus from EndAnimGameVictory.
-        plusIpVitory.text = "+" + (Mathf.RoundToInt((((float)dertXpContinue) / (float)MngPlay.mng.level.info.coin.Length) * 37.5f) + tmpXp) + " Xp";
+        plusIpVitory.text = "+" + (Mathf.RoundToInt(((float)dertXpContinue / MngPlay.mng.level.info.coin.Length) * 37.5f) + tmpXp) + " Xp";
 
-        int index = System.Array.FindIndex<float>(MngPlay.mng.logic.rankLevelValue, l => l >= Mathf.Clamp((float)character.score / (float)MngPlay.mng.level.countCoinTmp, 0, 1));
+        int index = System.Array.FindIndex<float>(MngPlay.mng.logic.rankLevelValue, l => l >= Mathf.Clamp((float)character.score / MngPlay.mng.level.countCoinTmp, 0, 1));
         rankLevelVitory.text = MngPlay.mng.logic.rankLevelString[index];
         rankLevelObjVitory.SetActive(MngPlay.mng.logic.rankLevelBool[index]);
 
