@@ -98,9 +98,9 @@ public class ChatController : MonoBehaviour, NotifyListener
         }
     }
 
-    public int FindIndex(string id, bool b)
+    public int FindIndex(string id, bool isLoaded)
     {
-        return Array.FindIndex(listAvata, a => a.id == id && a.b == b);
+        return Array.FindIndex(listAvata, a => a.id == id && a.isLoaded == isLoaded);
     }
 
     public void AddAvata(AvataUser a)
@@ -143,13 +143,13 @@ public class ContentChat
 public class AvataUser
 {
     public string id;
-    public bool b;
+    public bool isLoaded;
     public Sprite sprite;
 
-    public AvataUser(string id, bool b, Sprite sprite)
+    public AvataUser(string id, bool isLoaded, Sprite sprite)
     {
         this.id = id;
-        this.b = b;
+        this.isLoaded = isLoaded;
         this.sprite = sprite;
     }
 }

@@ -67,9 +67,9 @@ public class InfoClans
     public string avata = string.Empty;
     public string[] member = new string[0];
 
-    public InfoClans(string s)
+    public InfoClans(string id)
     {
-        id = s;
+        this.id = id;
     }
 }
 

@@ -215,9 +215,9 @@ public class MngUI : MonoBehaviour
             // gives 18.75, which rounds to 19.
             MngHome.mng.clan.infoUser.xp += Mathf.RoundToInt(((float)xp / MngPlay.mng.level.countCoinTmp) * 37.5f) + xpInfinite; //score xp
             MngHome.mng.clan.infoUser.coin += c;
-            Vector2 a = MathRank(MngHome.mng.clan.infoUser.xp, MngHome.mng.clan.infoUser.typeRank, MngHome.mng.clan.infoUser.stepRank, true);
-            MngHome.mng.clan.infoUser.typeRank = (int)a.x;
-            MngHome.mng.clan.infoUser.stepRank = (int)a.y;
+            Vector2 rank = MathRank(MngHome.mng.clan.infoUser.xp, MngHome.mng.clan.infoUser.typeRank, MngHome.mng.clan.infoUser.stepRank, true);
+            MngHome.mng.clan.infoUser.typeRank = (int)rank.x;
+            MngHome.mng.clan.infoUser.stepRank = (int)rank.y;
             MngHome.mng.clan.UpdateDataUser(MngHome.mng.clan.infoUser);
         }
         else
@@ -226,9 +226,9 @@ public class MngUI : MonoBehaviour
             PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + c);
 
             // Rank is read after Xp is written, so it is computed from the new total.
-            Vector2 a = MathRank(PlayerPrefs.GetInt("Xp"), PlayerPrefs.GetInt("TypeRank", 0), PlayerPrefs.GetInt("StepRank", -1), true);
-            PlayerPrefs.SetInt("TypeRank", (int)a.x);
-            PlayerPrefs.SetInt("StepRank", (int)a.y);
+            Vector2 rank = MathRank(PlayerPrefs.GetInt("Xp"), PlayerPrefs.GetInt("TypeRank", 0), PlayerPrefs.GetInt("StepRank", -1), true);
+            PlayerPrefs.SetInt("TypeRank", (int)rank.x);
+            PlayerPrefs.SetInt("StepRank", (int)rank.y);
         }
         // The endless bonus is paid now. The current section's share is counted again at its end or
         // at a second game over after a continue, so it is taken back then, and only what was
