@@ -422,11 +422,8 @@ public class Character : MonoBehaviour
             }
             MngPlay.mng.ui.bg.color = MngPlay.mng.ui.colorBackGround[MngPlay.mng.ui.indexColor];
             MngPlay.mng.ui.vertical1.color = MngPlay.mng.ui.vertical2.color = MngPlay.mng.ui.sprScreen.color = MngPlay.mng.ui.colorItem[MngPlay.mng.ui.indexColor];
-            this.isShield = true;
             // Restarting the timer means a new shield always lasts a full 3 s from this pickup.
-            if (base.IsInvoking("UnShield")) base.CancelInvoke("UnShield");
-            if (base.IsInvoking("CancleShield")) base.CancelInvoke("CancleShield");
-            base.Invoke("UnShield", 3f);
+            ShieldBig(3f);
         }
         else if (col.tag == "ShieldBig")
         {
@@ -609,12 +606,9 @@ public class Character : MonoBehaviour
         }
         this.boosterEffect.Play("buffOff");
         base.gameObject.layer = 8;
-        this.isShield = true;
         this.shieldEffect.gameObject.SetActive(true);
         this.shieldEffect.Play("k");
-        if (base.IsInvoking("UnShield")) base.CancelInvoke("UnShield");
-        if (base.IsInvoking("CancleShield")) base.CancelInvoke("CancleShield");
-        base.Invoke("UnShield", 2f);
+        ShieldBig(2f);
     }
 
     private void BackToHome()
